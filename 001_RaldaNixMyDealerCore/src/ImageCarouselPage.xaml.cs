@@ -1,0 +1,21 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using RaldaNix.MyDealer.Core;
+using Rg.Plugins.Popup.Pages;
+using MvvmCross.Forms.Presenter.Core;
+using MvvmCross.Forms.Views;
+using MvvmCross.Core.Views;
+
+namespace RaldaNix.MyDealer.Core
+{
+    public partial class ImageCarouselPage : PopupPage
+    {
+        public ImageCarouselPage()
+        {
+            // Hides the bar only when this popup is shown inside a NavigationPage; the rest of the
+            // layout comes from the XAML.
+            NavigationPage.SetHasNavigationBar(this, false);
+            InitializeComponent();
+        }
+    }
+}
