@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 using RaldaNix.MyDealer.Core;
 using Rg.Plugins.Popup.Pages;
 using MvvmCross.Forms.Presenter.Core;
-using MvvmCross.Forms.Views;
 using MvvmCross.Core.Views;
 
 namespace RaldaNix.MyDealer.Core

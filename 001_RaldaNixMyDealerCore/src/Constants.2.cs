@@ -56,6 +56,8 @@ namespace RaldaNix.MyDealer.Core
 
         public const string AppName = "Me@Raltatia";
 
+        public const string AppTitle = AppName;
+
         /// <summary>
         /// Compile-time constant, so branches on it are fixed at build time.
         /// </summary>

@@ -1,6 +1,5 @@
 using System;
 using MvvmCross.Platform;
-using MvvmCross.Platform.Exceptions;
 
 using Xamarin.Forms;
 

@@ -21,10 +21,10 @@ namespace RaldaNix.MyDealer.Core
                 Settings.RequestSync = true;
                 // A parameter that is not a PushNotification becomes null here and
                 // NavigateFromPushNotification throws on it.
-                var push = parameter as PushNotification;
+                var push = parameter as Helpers.PushNotification;
                 NavigateFromPushNotification(push, logger);
                 // Clears the pending notification so it is not handled a second time.
-                PushNotification.Current = null;
+                Helpers.PushNotification.Current = null;
             }
             else if (Settings.InitialSyncDone)
             {
@@ -41,7 +41,7 @@ namespace RaldaNix.MyDealer.Core
         /// <summary>
         /// The main screen is always shown first so the news or event page opens on top of it.
         /// </summary>
-        void NavigateFromPushNotification(PushNotification push, IPlatformService logger)
+        void NavigateFromPushNotification(Helpers.PushNotification push, IPlatformService logger)
         {
             ShowViewModel<MvxBaseMDViewModel>();
             // Without a category id an overview opens; with one, the matching detail page.

@@ -4,20 +4,9 @@ using Xamarin.Forms.Xaml;
 
 namespace RaldaNix.MyDealer.Core
 {    
-	[XamlFilePath("RaldaNix_MyDealer_Xamarin/Views/Magazine/NewsDetailItemPage.xaml")]
 	public partial class NewsDetailItemPage : ContentView
 	{
         EventToCommandBehavior etcb;
-		[GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
-		private ScrollView svContent;
-		[GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
-		private UrlImage headerImage;
-		[GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
-		private StackLayout readMoreStack;
-		[GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
-		private NonScrollableWebView wvContent;
-		[GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
-		private ImageList imageListId;
         public NewsDetailItemPage()
 		{
             NavigationPage.SetHasNavigationBar(this, false);

@@ -5,11 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace RaldaNix.MyDealer.Core
 {
-	[XamlFilePath("RaldaNix_MyDealer_Xamarin/Views/Magazine/NewsDetailPage.xaml")]
 	public partial class NewsDetailPage : PopupPage
 	{
-		[GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
-		private NewsDetailItemPage detail;
 
 		public NewsDetailPage()
 		{

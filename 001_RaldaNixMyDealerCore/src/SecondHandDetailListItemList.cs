@@ -225,8 +225,8 @@ namespace RaldaNix.MyDealer.Core
         /// </summary>
         void Contact(object sender, EventArgs e)
         {
-            // Assumes the BindingContext is a SecondHandDetailItem.
-            string contactUrl = (BindingContext as SecondHandDetailItem).ContactUrl;
+            // Assumes the BindingContext is a CarDetail.
+            string contactUrl = (BindingContext as CarDetail).ContactUrl;
             if (!string.IsNullOrEmpty(contactUrl))
             {
                 // The Uri constructor throws if contactUrl is not an absolute URI.

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Text;
 using System.Windows.Input;
 using Xamarin.Forms;
-using RaldaNix.Resources;
 using Device = Xamarin.Forms.Device;
 
 namespace RaldaNix.MyDealer.Core

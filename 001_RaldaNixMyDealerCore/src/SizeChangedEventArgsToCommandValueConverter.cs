@@ -1,5 +1,4 @@
 using System;
-using MvvmCross.Platform.Converters;
 using Xamarin.Forms;
 
 namespace RaldaNix.MyDealer.Core

@@ -60,11 +60,11 @@ namespace Quavirel.Plugin.Device
           // Roaming counts as cellular even over Wi-Fi, and any non-Wi-Fi connection type counts
           // as cellular.
           return activeConnection.IsRoaming || activeConnection.Type != ConnectivityType.Wifi
-                 ? ENetworkStatus.Cellular
-                 : ENetworkStatus.Wifi;
+                 ? ENetworkStatus.ReachableViaWWAN
+                 : ENetworkStatus.ReachableViaWIFI;
         }
 
-        return ENetworkStatus.None;
+        return ENetworkStatus.NotAvailable;
       }
     }
 

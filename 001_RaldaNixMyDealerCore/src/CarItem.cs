@@ -7,8 +7,11 @@ namespace RaldaNix.MyDealer.Core
     /// Filled from JSON by Newtonsoft.Json, which can set the protected setters because each
     /// property carries JsonProperty; app code cannot change a listing after it is read.
     /// </summary>
-    public class Car
+    public class CarItem
     {
+        [JsonProperty("image")]
+        public string Image { get; protected set; }
+
         [JsonProperty("id")]
         public int Id { get; protected set; }
 

@@ -1,0 +1,96 @@
+// Stand-in for a Xamarin.Forms platform (no renderer runs here): the platform services that
+// Forms needs to run headless in a console head or a test, as Android would report them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms.Internals;
+
+namespace Xamarin.Forms.Platform.Headless
+{
+    public static class HeadlessForms
+    {
+        /// <summary>The URIs the app asked the platform to open, in order.</summary>
+        public static List<Uri> OpenedUris { get; } = new List<Uri>();
+
+        public static void Init()
+        {
+            Device.PlatformServices = new HeadlessPlatformServices();
+            Device.Info = new HeadlessDeviceInfo();
+            Device.SetIdiom(TargetIdiom.Phone);
+            DependencyService.Register<ISystemResourcesProvider, HeadlessResourcesProvider>();
+        }
+
+        class HeadlessDeviceInfo : DeviceInfo
+        {
+            public override Size PixelScreenSize => new Size(1080, 1920);
+            public override Size ScaledScreenSize => new Size(360, 640);
+            public override double ScalingFactor => 3;
+        }
+
+        class HeadlessResourcesProvider : ISystemResourcesProvider
+        {
+            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+        }
+
+        class HeadlessTicker : Ticker
+        {
+            Timer _timer;
+            protected override void EnableTimer() => _timer = new Timer(_ => SendSignals(), null, 16, 16);
+            protected override void DisableTimer() => _timer?.Dispose();
+        }
+
+        class HeadlessPlatformServices : IPlatformServices
+        {
+            public bool IsInvokeRequired => false;
+            public string RuntimePlatform => Device.Android;
+            public OSAppTheme RequestedTheme => OSAppTheme.Light;
+
+            public void BeginInvokeOnMainThread(Action action) => action();
+            public Ticker CreateTicker() => new HeadlessTicker();
+            public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+
+            public string GetHash(string input)
+            {
+                using (var md5 = MD5.Create())
+                    return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(input))).Replace("-", "");
+            }
+
+            public string GetMD5Hash(string input) => GetHash(input);
+            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size == NamedSize.Large ? 22 : size == NamedSize.Small ? 12 : 16;
+            public Color GetNamedColor(string name) => Color.Default;
+
+            public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
+            {
+                using (var client = new HttpClient())
+                    return new MemoryStream(await client.GetByteArrayAsync(uri));
+            }
+
+            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+
+            public void OpenUriAction(Uri uri)
+            {
+                OpenedUris.Add(uri);
+                Console.WriteLine($"[open] {uri}");
+            }
+
+            public void StartTimer(TimeSpan interval, Func<bool> callback)
+            {
+                Timer timer = null;
+                timer = new Timer(_ =>
+                {
+                    if (!callback()) timer.Dispose();
+                }, null, interval, interval);
+            }
+
+            public void QuitApplication() { }
+
+            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 20));
+        }
+    }
+}

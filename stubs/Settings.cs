@@ -1,0 +1,73 @@
+// Stand-in for Xam.Plugins.Settings (not served here): values kept in a JSON file in the data
+// folder (MYDEALER_DATA), so a restart keeps them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+using Plugin.Settings.Abstractions;
+
+namespace Plugin.Settings.Abstractions
+{
+    public interface ISettings
+    {
+        T GetValueOrDefault<T>(string key, T defaultValue);
+        bool AddOrUpdateValue<T>(string key, T value);
+    }
+}
+
+namespace Plugin.Settings
+{
+    public static class CrossSettings
+    {
+        static readonly Lazy<ISettings> _current = new Lazy<ISettings>(() => new FileSettings(Path.Combine(DataFolder.Path, "settings.json")));
+
+        public static ISettings Current => _current.Value;
+    }
+
+    /// <summary>The folder of the settings, the database and the cache: MYDEALER_DATA, else one under local application data.</summary>
+    public static class DataFolder
+    {
+        public static string Path
+        {
+            get
+            {
+                var path = Environment.GetEnvironmentVariable("MYDEALER_DATA");
+                if (string.IsNullOrEmpty(path))
+                    path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "MyDealer");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+    }
+
+    public class FileSettings : ISettings
+    {
+        readonly string _file;
+        readonly object _lock = new object();
+
+        public FileSettings(string file)
+        {
+            _file = file;
+        }
+
+        Dictionary<string, string> Read()
+            => File.Exists(_file) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(_file)) : new Dictionary<string, string>();
+
+        public T GetValueOrDefault<T>(string key, T defaultValue)
+        {
+            lock (_lock)
+                return Read().TryGetValue(key, out var json) ? JsonConvert.DeserializeObject<T>(json) : defaultValue;
+        }
+
+        public bool AddOrUpdateValue<T>(string key, T value)
+        {
+            lock (_lock)
+            {
+                var values = Read();
+                values[key] = JsonConvert.SerializeObject(value);
+                File.WriteAllText(_file, JsonConvert.SerializeObject(values));
+                return true;
+            }
+        }
+    }
+}
