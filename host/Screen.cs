@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using MvvmCross.Core.Views;
+using MvvmCross.Forms.Presenter.Core;
+using MvvmCross.Platform;
+using Newtonsoft.Json.Linq;
+using PushNotification.Plugin.Abstractions;
+using RaldaNix.MyDealer.Core.Helpers;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace RaldaNix.MyDealer.Host
+{
+    /// <summary>
+    /// Stand-in for the renderer and the finger: prints the page on top as a numbered list of its
+    /// visible controls and carries out the commands typed on standard input.
+    /// </summary>
+    public class Screen
+    {
+        readonly Application _application;
+        readonly List<Element> _items = new List<Element>();
+        Page _shown;
+
+        public Screen(Application application)
+        {
+            _application = application;
+        }
+
+        /// <summary>
+        /// The page the user sees: the top modal, else the open menu or the current detail page.
+        /// </summary>
+        public Page TopPage
+        {
+            get
+            {
+                var modal = _application.MainPage?.Navigation.ModalStack.LastOrDefault();
+                Page page = modal ?? _application.MainPage;
+                while (true)
+                {
+                    if (page is MasterDetailPage masterDetail)
+                        page = masterDetail.IsPresented ? masterDetail.Master : masterDetail.Detail;
+                    else if (page is NavigationPage navigation)
+                        page = navigation.CurrentPage;
+                    else
+                        return page;
+                }
+            }
+        }
+
+        public void Run(TextReader input)
+        {
+            Console.WriteLine(Settle());
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0)
+                    continue;
+                if (line == "quit")
+                    break;
+                try
+                {
+                    Execute(line);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine($"[error] {ex.GetBaseException().Message}");
+                }
+                Console.WriteLine(Settle());
+            }
+        }
+
+        /// <summary>
+        /// type N text, tap N, pick N i, back, push json.
+        /// </summary>
+        public void Execute(string line)
+        {
+            var parts = line.Split(new[] { ' ' }, 3);
+            switch (parts[0])
+            {
+                case "type":
+                    var input = Item(parts[1]);
+                    var text = parts.Length > 2 ? parts[2] : string.Empty;
+                    if (input is InputView entry) entry.Text = text;
+                    else if (input is SearchBar searchBar) searchBar.Text = text;
+                    break;
+                case "tap":
+                    var item = Item(parts[1]);
+                    if (item is Button button) button.SendClicked();
+                    else if (item is Switch toggle) toggle.IsToggled = !toggle.IsToggled;
+                    else if (item is View view)
+                        foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                            tap.SendTapped(view);
+                    break;
+                case "pick":
+                    var index = int.Parse(parts[2]);
+                    var picked = Item(parts[1]);
+                    if (picked is ListView listView) listView.NotifyRowTapped(index, null);
+                    else if (picked is Picker picker) picker.SelectedIndex = index;
+                    break;
+                case "back":
+                    ((MvxFormsPagePresenter)Mvx.Resolve<IMvxViewPresenter>()).Back();
+                    break;
+                case "push":
+                    new CrossPushNotificationListener().OnMessage(JObject.Parse(line.Substring(5)), DeviceType.Android);
+                    break;
+                default:
+                    Console.WriteLine($"[error] unknown command {parts[0]}");
+                    break;
+            }
+        }
+
+        Element Item(string number) => _items[int.Parse(number) - 1];
+
+        /// <summary>
+        /// Waits until the page stops changing for a moment, then draws it.
+        /// </summary>
+        public string Settle()
+        {
+            var drawn = Draw();
+            for (var i = 0; i < 100; i++)
+            {
+                Thread.Sleep(150);
+                var again = Draw();
+                if (again == drawn)
+                    break;
+                drawn = again;
+            }
+            return drawn;
+        }
+
+        public string Draw()
+        {
+            var page = TopPage;
+            if (page != _shown)
+            {
+                _shown?.SendDisappearing();
+                _shown = page;
+                page?.SendAppearing();
+            }
+
+            _items.Clear();
+            var text = new StringBuilder();
+            text.AppendLine($"== {page?.GetType().Name}: {page?.Title}");
+            if (page != null)
+                Walk(page, text);
+            return text.ToString();
+        }
+
+        void Walk(Element element, StringBuilder text)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+                return;
+
+            string line = null;
+            switch (element)
+            {
+                case Label label when !string.IsNullOrEmpty(label.Text):
+                    line = label.Text;
+                    break;
+                case Entry entry:
+                    line = $"[entry] {(entry.IsPassword && !string.IsNullOrEmpty(entry.Text) ? "****" : entry.Text)} ({entry.Placeholder})";
+                    break;
+                case SearchBar searchBar:
+                    line = $"[search] {searchBar.Text} ({searchBar.Placeholder})";
+                    break;
+                case Button button:
+                    line = $"[button{(button.IsEnabled ? "" : ", disabled")}] {button.Text ?? (button.ImageSource as FileImageSource)?.File}";
+                    break;
+                case Switch toggle:
+                    line = $"[switch] {(toggle.IsToggled ? "on" : "off")}";
+                    break;
+                case Picker picker:
+                    line = $"[picker] {picker.SelectedItem?.ToString() ?? "-"}: {string.Join(" | ", Enumerable.Range(0, picker.Items.Count).Select(i => picker.Items[i]))}";
+                    break;
+                case ActivityIndicator busy when busy.IsRunning:
+                    text.AppendLine("   (busy)");
+                    break;
+                case ListView listView:
+                    _items.Add(listView);
+                    text.AppendLine($"{_items.Count,2}. [list]");
+                    var cells = ((ITemplatedItemsView<Cell>)listView).TemplatedItems;
+                    for (var i = 0; i < cells.Count; i++)
+                        text.AppendLine($"      {i}: {CellText(cells[i])}");
+                    return;
+                case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    line = $"[tap] {((view as Image)?.Source as UriImageSource)?.Uri?.ToString() ?? CellText(new ViewCell { View = view })}";
+                    break;
+            }
+
+            if (line != null)
+            {
+                if (element is Label)
+                    text.AppendLine($"    {line}");
+                else
+                {
+                    _items.Add(element);
+                    text.AppendLine($"{_items.Count,2}. {line}");
+                }
+            }
+
+            if (element is Page && !(element is ContentPage))
+                return;
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+                Walk(child, text);
+        }
+
+        static string CellText(Cell cell)
+        {
+            switch (cell)
+            {
+                case TextCell textCell:
+                    return string.Join(" - ", new[] { textCell.Text, textCell.Detail }.Where(t => !string.IsNullOrEmpty(t)))
+                           + (cell is ImageCell imageCell && imageCell.ImageSource is FileImageSource file ? $" [{file.File}]" : "");
+                case ViewCell viewCell:
+                    var texts = new List<string>();
+                    Collect(viewCell.View, texts);
+                    return string.Join(" | ", texts);
+                default:
+                    return cell?.BindingContext?.ToString();
+            }
+        }
+
+        static void Collect(Element element, List<string> texts)
+        {
+            if (element == null || (element is VisualElement visual && !visual.IsVisible))
+                return;
+            if (element is Label label && !string.IsNullOrEmpty(label.Text))
+                texts.Add(label.Text);
+            if (element is Image image && image.Source is FileImageSource file)
+                texts.Add($"[{file.File}]");
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                Collect(child, texts);
+        }
+    }
+}
