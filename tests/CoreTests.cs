@@ -25,6 +25,7 @@ namespace RaldaNix.MyDealer.Tests
         {
             Boot.InitPlatform();
             var dataService = new DataService();
+            await dataService.DeleteAll<Filter>();
             var filter = new Filter { Id = 1, Description = "Fuel" };
             var options = new[] { new Filter { Id = 10, Description = "Diesel" }, new Filter { Id = 11, Description = "Petrol" } };
             foreach (var option in options)

@@ -4,7 +4,7 @@ namespace RaldaNix.MyDealer.Core
 {
     public static class UrlEndPoints
     {
-        public static readonly string BaseUrl = "https://api.example";
+        public static readonly string BaseUrl = System.Environment.GetEnvironmentVariable("MYDEALER_API_URL") ?? "https://api.example";
 
         /// <summary>
         /// The only path outside the api/v3 prefix.

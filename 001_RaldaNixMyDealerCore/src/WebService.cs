@@ -173,7 +173,7 @@ namespace RaldaNix.MyDealer.Core
         /// </summary>
         async public Task<bool> UpdateDeviceInPushService(string deviceToken, string registrationId)
         {
-            var path = "https://hub.pushhub.example/api/v3/push/register/update/" + registrationId;
+            var path = (Environment.GetEnvironmentVariable("MYDEALER_PUSH_URL") ?? "https://hub.pushhub.example") + "/api/v3/push/register/update/" + registrationId;
             string appId = "YOUR_APP_ID";
             // Every platform other than iOS is registered as "gcm".
             string platform = Device.RuntimePlatform == Device.iOS ? "apns" : "gcm";
@@ -200,7 +200,7 @@ namespace RaldaNix.MyDealer.Core
         /// </summary>
         async public Task<string> RegisterDeviceToPushService(string deviceToken)
         {
-            var path = "https://hub.pushhub.example/api/v3/push/register";
+            var path = (Environment.GetEnvironmentVariable("MYDEALER_PUSH_URL") ?? "https://hub.pushhub.example") + "/api/v3/push/register";
             string appId = "YOUR_APP_ID";
             string platform = Device.RuntimePlatform == Device.iOS ? "apns" : "gcm";
 
@@ -756,12 +756,16 @@ namespace RaldaNix.MyDealer.Core
 
         async Task SetupClient(bool enableOAuth = false)
         {
-            Client.BaseAddress = new Uri(UrlEndPoints.BaseUrl);
+            // The address and timeout can only be set before the client's first request.
+            if (_client == null)
+            {
+                Client.BaseAddress = new Uri(UrlEndPoints.BaseUrl);
+                // 0 hours, 1 minute, 30 seconds, i.e. a 90 second timeout for every request.
+                Client.Timeout = new TimeSpan(0, 1, 30);
+            }
             // Headers are cleared on every setup, so a call made without OAuth does not carry an
             // Authorization header left over from an earlier call on the shared client.
             Client.DefaultRequestHeaders.Clear();
-            // 0 hours, 1 minute, 30 seconds, i.e. a 90 second timeout for every request.
-            Client.Timeout = new TimeSpan(0, 1, 30);
             
 
             if (enableOAuth)
