@@ -13,6 +13,7 @@ namespace RaldaNix.MyDealer.Host
                 : null;
             var app = Boot.Start(push);
             new Screen(app).Run(Console.In);
+            app.SendSleep();
         }
     }
 }

@@ -30,6 +30,10 @@ namespace RaldaNix.MyDealer.Host
             _application = application;
         }
 
+        MasterDetailPage MasterDetail => _application.MainPage as MasterDetailPage;
+
+        Page TopDetail => (MasterDetail?.Detail as NavigationPage)?.CurrentPage;
+
         /// <summary>
         /// The page the user sees: the top modal, else the open menu or the current detail page.
         /// </summary>
@@ -92,6 +96,7 @@ namespace RaldaNix.MyDealer.Host
                     var item = Item(parts[1]);
                     if (item is Button button) button.SendClicked();
                     else if (item is Switch toggle) toggle.IsToggled = !toggle.IsToggled;
+                    else if (item is MasterDetailPage masterDetail) masterDetail.IsPresented = true;
                     else if (item is View view)
                         foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                             tap.SendTapped(view);
@@ -103,7 +108,10 @@ namespace RaldaNix.MyDealer.Host
                     else if (picked is Picker picker) picker.SelectedIndex = index;
                     break;
                 case "back":
-                    ((MvxFormsPagePresenter)Mvx.Resolve<IMvxViewPresenter>()).Back();
+                    if (MasterDetail?.IsPresented == true && TopPage == MasterDetail.Master)
+                        MasterDetail.IsPresented = false;
+                    else
+                        ((MvxFormsPagePresenter)Mvx.Resolve<IMvxViewPresenter>()).Back();
                     break;
                 case "push":
                     new CrossPushNotificationListener().OnMessage(JObject.Parse(line.Substring(5)), DeviceType.Android);
@@ -122,12 +130,11 @@ namespace RaldaNix.MyDealer.Host
         public string Settle()
         {
             var drawn = Draw();
-            for (var i = 0; i < 100; i++)
+            for (int i = 0, unchanged = 0; i < 200 && unchanged < 4; i++)
             {
                 Thread.Sleep(150);
                 var again = Draw();
-                if (again == drawn)
-                    break;
+                unchanged = again == drawn ? unchanged + 1 : 0;
                 drawn = again;
             }
             return drawn;
@@ -148,6 +155,11 @@ namespace RaldaNix.MyDealer.Host
             text.AppendLine($"== {page?.GetType().Name}: {page?.Title}");
             if (page != null)
                 Walk(page, text);
+            if (MasterDetail != null && !MasterDetail.IsPresented && page == TopDetail)
+            {
+                _items.Add(MasterDetail);
+                text.AppendLine($"{_items.Count,2}. [menu] navigation bar");
+            }
             return text.ToString();
         }
 

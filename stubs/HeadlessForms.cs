@@ -45,6 +45,27 @@ namespace Xamarin.Forms.Platform.Headless
             protected override void DisableTimer() => _timer?.Dispose();
         }
 
+        /// <summary>The application's store (Forms keeps its image cache there): a folder in the data folder.</summary>
+        class FolderStorage : IIsolatedStorageFile
+        {
+            readonly string _root;
+
+            public FolderStorage(string root)
+            {
+                _root = root;
+                Directory.CreateDirectory(root);
+            }
+
+            string Full(string path) => Path.Combine(_root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTime(Full(path))));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(File.Open(Full(path), mode, access));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
+        }
+
         class HeadlessPlatformServices : IPlatformServices
         {
             public bool IsInvokeRequired => false;
@@ -71,7 +92,7 @@ namespace Xamarin.Forms.Platform.Headless
                     return new MemoryStream(await client.GetByteArrayAsync(uri));
             }
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStorage(Path.Combine(Plugin.Settings.DataFolder.Path, "forms"));
 
             public void OpenUriAction(Uri uri)
             {

@@ -6,6 +6,7 @@ using MyDealer.Server;
 using RaldaNix.MyDealer.Core;
 using RaldaNix.MyDealer.Core.Helpers;
 using RaldaNix.MyDealer.Host;
+using Xamarin.Forms;
 
 namespace RaldaNix.MyDealer.Tests
 {
@@ -41,6 +42,42 @@ namespace RaldaNix.MyDealer.Tests
             Settings.InitialSyncDone = false;
             new App().Initialize();
             return Mvx.Resolve<IModelFacade>();
+        }
+
+        /// <summary>
+        /// Launches the app as the head does, signed in and synced first when asked, and waits
+        /// for its first screen.
+        /// </summary>
+        public static Screen Launch(bool signedIn, Core.Helpers.PushNotification push = null)
+        {
+            var facade = Facade();
+            if (signedIn)
+                Xunit.Assert.True(facade.LoginAndFetchData(Username, Password).GetAwaiter().GetResult());
+            var screen = new Screen(Boot.Start(push));
+            screen.Settle();
+            return screen;
+        }
+
+        /// <summary>
+        /// Carries out a command of the screen with the given console input (dialog answers) and
+        /// returns what it printed, then the page it settled on.
+        /// </summary>
+        public static string Do(this Screen screen, string command, string input = "")
+        {
+            var output = new StringWriter();
+            var (oldOut, oldIn) = (Console.Out, Console.In);
+            Console.SetOut(output);
+            Console.SetIn(new StringReader(input));
+            try
+            {
+                screen.Execute(command);
+                return output + screen.Settle();
+            }
+            finally
+            {
+                Console.SetOut(oldOut);
+                Console.SetIn(oldIn);
+            }
         }
 
         class OAuthSessionReset : OAuthSession

@@ -16,6 +16,8 @@ namespace RaldaNix.MyDealer.Core
         {
             var logger = Mvx.Resolve<IPlatformService>();
             logger.Log("CUSTOM APP START: start ");
+            // A session whose refresh token is refused goes back to the login screen.
+            Mvx.Resolve<IModelFacade>().RefreshTokenExpired = () => Xamarin.Forms.Device.BeginInvokeOnMainThread(() => ShowViewModel<LoginViewModel>(null, PresentationHints.BundleClearBackstack));
             if (parameter != null)
             {
                 Settings.RequestSync = true;
@@ -55,13 +57,13 @@ namespace RaldaNix.MyDealer.Core
                     {
                         logger.Log("CUSTOM APP START: going to news overview...");
 
-                        ShowViewModel<OverviewMagazine2ViewModel>(new { ActiveStockId = "1" }, PresentationHints.BundlePresentedOnDetail(false, true));
+                        ShowViewModel<OverviewMagazine2ViewModel>(new { titleId = "1" }, PresentationHints.BundlePresentedOnDetail(false, true));
                     }
                     else
                     {
                         logger.Log("CUSTOM APP START: going to events overview...");
 
-                        ShowViewModel<EventsViewModel>(new { ActiveStockId = "1" }, PresentationHints.BundlePresentedOnDetail(false, true));
+                        ShowViewModel<EventsViewModel>(new { titleId = "1" }, PresentationHints.BundlePresentedOnDetail(false, true));
                     }
                 } else {
                     // Only logged; the user stays on the main screen.
@@ -78,7 +80,7 @@ namespace RaldaNix.MyDealer.Core
                     logger.Log("CUSTOM APP START: going to news detail...");
 
                     //Load the news detail
-                    ShowViewModel<NewsDetailViewModel>(new { ActiveStockId = "1", StockId = push.CategoryId });
+                    ShowViewModel<NewsDetailViewModel>(new { titleId = "1", articleId = push.CategoryId });
 
                 }
                 else
@@ -86,7 +88,7 @@ namespace RaldaNix.MyDealer.Core
                     logger.Log("CUSTOM APP START: going to events detail...");
 
                     //Load the events detail
-                    ShowViewModel<EventsDetailViewModel>(new { ActiveStockId = "1", StockId = push.CategoryId });
+                    ShowViewModel<EventsDetailViewModel>(new { titleId = "1", articleId = push.CategoryId });
                 }
             }
         }

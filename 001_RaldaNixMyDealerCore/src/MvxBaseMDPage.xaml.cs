@@ -15,6 +15,8 @@ namespace RaldaNix.MyDealer.Core
             // master-detail page.
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
+            MessagingCenter.Subscribe<DashboardViewModel>(this, Constants.MessageCenterOpenMasterMenu, sender => IsPresented = true);
+            MessagingCenter.Subscribe<MainMenuViewModel>(this, Constants.MessageCenterCloseMasterMenu, sender => IsPresented = false);
 
         }
     }

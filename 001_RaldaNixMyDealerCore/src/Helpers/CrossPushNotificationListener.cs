@@ -78,12 +78,12 @@ namespace RaldaNix.MyDealer.Core.Helpers
                                 logger.Log("CROSSPUSHNOTIFICATION SERVICE: going to news overview...");
                                 // Overview pages get the bundle presentation hint. Detail pages
                                 // below use the default presentation.
-                                ShowViewModel<OverviewMagazine2ViewModel>(new { mediumid = "1" }, PresentationHints.BundlePresentedOnDetail());
+                                ShowViewModel<OverviewMagazine2ViewModel>(new { titleId = "1" }, PresentationHints.BundlePresentedOnDetail());
                             }
                             else
                             {
                                 logger.Log("CROSSPUSHNOTIFICATION SERVICE: going to events overview...");
-                                ShowViewModel<EventsViewModel>(new { mediumid = "1" }, PresentationHints.BundlePresentedOnDetail()); 
+                                ShowViewModel<EventsViewModel>(new { titleId = "1" }, PresentationHints.BundlePresentedOnDetail()); 
                             }
                         }
                         else
@@ -99,12 +99,12 @@ namespace RaldaNix.MyDealer.Core.Helpers
                         if (Push.Category.ToUpper().Equals("NEWS"))
                         {
                             logger.Log("CROSSPUSHNOTIFICATION SERVICE: going to news detail...");
-                            ShowViewModel<NewsDetailViewModel>(new { mediumid = "1", detailId = Push.CategoryId });
+                            ShowViewModel<NewsDetailViewModel>(new { titleId = "1", articleId = Push.CategoryId });
                         }
                         else
                         {
                             logger.Log("CROSSPUSHNOTIFICATION SERVICE: going to events detail...");
-                            ShowViewModel<EventsDetailViewModel>(new { mediumid = "1", detailId = Push.CategoryId });
+                            ShowViewModel<EventsDetailViewModel>(new { titleId = "1", articleId = Push.CategoryId });
                         }
                     }
                 }
