@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using Acr.UserDialogs;
 using MvvmCross.Core.Views;
 using MvvmCross.Forms.Presenter.Core;
 using MvvmCross.Platform;
@@ -21,6 +22,8 @@ namespace RaldaNix.MyDealer.Host
     /// </summary>
     public class Screen
     {
+        const string Busy = "   (busy)";
+
         readonly Application _application;
         readonly List<Element> _items = new List<Element>();
         Page _shown;
@@ -134,7 +137,7 @@ namespace RaldaNix.MyDealer.Host
             {
                 Thread.Sleep(150);
                 var again = Draw();
-                unchanged = again == drawn ? unchanged + 1 : 0;
+                unchanged = again == drawn && !again.Contains(Busy) ? unchanged + 1 : 0;
                 drawn = again;
             }
             return drawn;
@@ -153,6 +156,8 @@ namespace RaldaNix.MyDealer.Host
             _items.Clear();
             var text = new StringBuilder();
             text.AppendLine($"== {page?.GetType().Name}: {page?.Title}");
+            if (UserDialogs.Instance is ConsoleUserDialogs dialogs && dialogs.IsLoading)
+                text.AppendLine(Busy);
             if (page != null)
                 Walk(page, text);
             if (MasterDetail != null && !MasterDetail.IsPresented && page == TopDetail)
@@ -190,7 +195,7 @@ namespace RaldaNix.MyDealer.Host
                     line = $"[picker] {picker.SelectedItem?.ToString() ?? "-"}: {string.Join(" | ", Enumerable.Range(0, picker.Items.Count).Select(i => picker.Items[i]))}";
                     break;
                 case ActivityIndicator busy when busy.IsRunning:
-                    text.AppendLine("   (busy)");
+                    text.AppendLine(Busy);
                     break;
                 case ListView listView:
                     _items.Add(listView);

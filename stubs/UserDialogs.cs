@@ -40,8 +40,15 @@ namespace Acr.UserDialogs
 
         public void ShowSuccess(string message, int timeoutMillis = 0) => Console.WriteLine($"[success] {message}");
 
-        public void ShowLoading(string title = null) => Console.WriteLine("[loading]");
+        /// <summary>Whether the loading dialog is up, for the screen that shows it.</summary>
+        public bool IsLoading { get; private set; }
 
-        public void HideLoading() { }
+        public void ShowLoading(string title = null)
+        {
+            IsLoading = true;
+            Console.WriteLine("[loading]");
+        }
+
+        public void HideLoading() => IsLoading = false;
     }
 }

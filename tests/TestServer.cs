@@ -40,6 +40,8 @@ namespace RaldaNix.MyDealer.Tests
             Boot.InitPlatform();
             new OAuthSessionReset().Clear();
             Settings.InitialSyncDone = false;
+            Settings.UserDealers = string.Empty;
+            Backend.FindUser(Username).Dealers.Clear();
             new App().Initialize();
             return Mvx.Resolve<IModelFacade>();
         }
@@ -78,6 +80,31 @@ namespace RaldaNix.MyDealer.Tests
                 Console.SetOut(oldOut);
                 Console.SetIn(oldIn);
             }
+        }
+
+        /// <summary>
+        /// The view model of the page on top.
+        /// </summary>
+        public static T Top<T>(this Screen screen) => Xunit.Assert.IsType<T>(screen.TopPage.BindingContext);
+
+        /// <summary>
+        /// Runs a command of the view model on top, as its button would, and waits for the screen.
+        /// </summary>
+        public static string Run(this Screen screen, System.Windows.Input.ICommand command, object parameter = null)
+        {
+            command.Execute(parameter);
+            return screen.Settle();
+        }
+
+        /// <summary>
+        /// Types a code on the keypad of the code screen.
+        /// </summary>
+        public static string EnterCode(this Screen screen, string code)
+        {
+            var validation = screen.Top<CustomerValidationViewModel>();
+            foreach (var digit in code)
+                validation.NumberCommand.Execute(digit.ToString());
+            return screen.Settle();
         }
 
         class OAuthSessionReset : OAuthSession

@@ -123,16 +123,16 @@ namespace RaldaNix.MyDealer.Core {
         /// The bundle is JSON of PasswordValidationReset written by the screen that navigated here;
         /// its ResponseText becomes the prompt above the keypad.
         /// </summary>
-        public void Init (AccountValidationType validationType, string bundle){
+        public void Init (AccountValidationType accountValidationType, string checkValidation){
             _checkValidation = PasswordValidationReset.EmptyPasswordValidationCheck();
 
             // Runs before the bundle is read, so the boxes show their first-digit state even if
             // deserialising throws.
             HandleColors ();
-            _validationType = validationType;
+            _validationType = accountValidationType;
             // Replaces the empty object set above; the code, username, password and app id used
             // later all come from this bundle.
-            _checkValidation = JsonConvert.DeserializeObject<PasswordValidationReset>(bundle);
+            _checkValidation = JsonConvert.DeserializeObject<PasswordValidationReset>(checkValidation);
             TextEnterCodeBelow = _checkValidation.ResponseText;
 		}
 
@@ -223,9 +223,11 @@ namespace RaldaNix.MyDealer.Core {
                     // after this login.
                     Settings.IsGuest = false;
 
-                    _modelFacade.SelectedUserDealers.IsNotNullOrEmpty ();
-
-                    ShowViewModel<MvxBaseMDViewModel> (null);
+                    // A user without preferred dealers chooses them first.
+                    if (_modelFacade.SelectedUserDealers.IsNotNullOrEmpty ())
+                        ShowViewModel<MvxBaseMDViewModel> (null);
+                    else
+                        ShowViewModel<DealerSelectionViewModel> ();
 
                 } else {
                     await ShowErrorAlert ();

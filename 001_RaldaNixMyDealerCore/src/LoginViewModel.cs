@@ -185,9 +185,11 @@ namespace RaldaNix.MyDealer.Core {
                 if (result) {
                     Settings.IsGuest = false;
 
-                    _modelFacade.SelectedUserDealers.IsNotNullOrEmpty ();
-
-                    ShowViewModel<MvxBaseMDViewModel> (null);
+                    // A user without preferred dealers chooses them first.
+                    if (_modelFacade.SelectedUserDealers.IsNotNullOrEmpty ())
+                        ShowViewModel<MvxBaseMDViewModel> (null);
+                    else
+                        ShowViewModel<DealerSelectionViewModel> ();
                 } else {
                     LoginError = true;
                     ErrorMessage = Translations.LoginFailure;

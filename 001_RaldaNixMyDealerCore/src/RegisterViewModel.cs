@@ -215,8 +215,11 @@ namespace RaldaNix.MyDealer.Core {
                     // A failed guest login or registration leaves the user on this screen with no
                     // message.
                     if(login){
-                        _modelFacade.SelectedUserDealers.IsNotNullOrEmpty ();
-                        ShowViewModel<MvxBaseMDViewModel> (null);
+                        // A user without preferred dealers chooses them first.
+                        if (_modelFacade.SelectedUserDealers.IsNotNullOrEmpty ())
+                            ShowViewModel<MvxBaseMDViewModel> (null);
+                        else
+                            ShowViewModel<DealerSelectionViewModel> ();
                     }
                 }
             } catch (Exception) {

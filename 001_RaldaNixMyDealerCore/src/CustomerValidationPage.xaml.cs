@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace RaldaNix.MyDealer.Core
+{
+    public partial class CustomerValidationPage : ContentPage
+    {
+        public CustomerValidationPage()
+        {
+            NavigationPage.SetHasNavigationBar(this, false);
+            InitializeComponent();
+        }
+    }
+}
