@@ -205,7 +205,9 @@ namespace RaldaNix.MyDealer.Host
                         text.AppendLine($"      {i}: {CellText(cells[i])}");
                     return;
                 case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
-                    line = $"[tap] {((view as Image)?.Source as UriImageSource)?.Uri?.ToString() ?? CellText(new ViewCell { View = view })}";
+                    var texts = new List<string>();
+                    Collect(view, texts);
+                    line = $"[tap] {string.Join(" | ", texts)}";
                     break;
             }
 
@@ -250,6 +252,8 @@ namespace RaldaNix.MyDealer.Host
                 texts.Add(label.Text);
             if (element is Image image && image.Source is FileImageSource file)
                 texts.Add($"[{file.File}]");
+            if (element is Image picture && picture.Source is UriImageSource uri)
+                texts.Add($"[{uri.Uri}]");
             foreach (var child in ((IElementController)element).LogicalChildren)
                 Collect(child, texts);
         }

@@ -183,15 +183,15 @@ namespace RaldaNix.MyDealer.Core
                     ShowViewModel<NewsDetailViewModel>(new { titleId = 1, articleId = item.Id });
                     break;
                 case 6:
-                    ShowViewModel<StockDetailViewModel>(new { titleId = 6, id = item.Id },
+                    ShowViewModel<StockDetailViewModel>(new { titleId = 6, vehicleId = item.Id },
                         PresentationHints.BundlePresentedOnDetail(true, false));
                     break;
                 case 7:
-                    ShowViewModel<SecondHandDetailViewModel>(new { titleId = 7, id = item.Id },
+                    ShowViewModel<SecondHandDetailViewModel>(new { titleId = 7, vehicleId = item.Id },
                         PresentationHints.BundlePresentedOnDetail(true, false));
                     break;
                 case 15:
-                    ShowViewModel<EventsDetailViewModel>(new { titleId = 15, id = item.Id },
+                    ShowViewModel<EventsDetailViewModel>(new { titleId = 15, articleId = item.Id },
                         PresentationHints.BundlePresentedOnDetail(true, false));
                     break;
                 default:

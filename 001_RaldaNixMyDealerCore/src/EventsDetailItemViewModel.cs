@@ -182,8 +182,8 @@ namespace RaldaNix.MyDealer.Core
 
             ShowViewModel<ImageCarouselViewModel>(new
             {
-                images = images,
-                imageUrl = imageUrl
+                imagesToShow = images,
+                selectedImage = imageUrl
             });
         }
 

@@ -16,5 +16,12 @@ namespace RaldaNix.MyDealer.Core
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
         }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // The carousel moves to the chosen image once it is shown.
+            ((ImageCarouselViewModel)BindingContext).OnAppearingCommand.Execute(null);
+        }
     }
 }
