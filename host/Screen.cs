@@ -159,7 +159,10 @@ namespace RaldaNix.MyDealer.Host
             if (UserDialogs.Instance is ConsoleUserDialogs dialogs && dialogs.IsLoading)
                 text.AppendLine(Busy);
             if (page != null)
+            {
                 Walk(page, text);
+                page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
+            }
             if (MasterDetail != null && !MasterDetail.IsPresented && page == TopDetail)
             {
                 _items.Add(MasterDetail);
@@ -168,10 +171,15 @@ namespace RaldaNix.MyDealer.Host
             return text.ToString();
         }
 
+        static readonly System.Reflection.PropertyInfo PlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+
         void Walk(Element element, StringBuilder text)
         {
             if (element is VisualElement visual && !visual.IsVisible)
                 return;
+            // Each element drawn has a renderer, which lets Forms lay it out.
+            if (element is VisualElement rendered && !rendered.IsPlatformEnabled)
+                PlatformEnabled.SetValue(rendered, true);
 
             string line = null;
             switch (element)
@@ -207,8 +215,9 @@ namespace RaldaNix.MyDealer.Host
                 case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
                     var texts = new List<string>();
                     Collect(view, texts);
-                    line = $"[tap] {string.Join(" | ", texts)}";
-                    break;
+                    _items.Add(view);
+                    text.AppendLine($"{_items.Count,2}. [tap] {string.Join(" | ", texts)}");
+                    return;
             }
 
             if (line != null)

@@ -8,15 +8,6 @@ namespace RaldaNix.MyDealer.Tests
 {
     public class NewsAndEventsTests
     {
-        static Screen OpenFromMenu(string item)
-        {
-            var screen = TestServer.Launch(signedIn: true);
-            screen.Do("tap 1");
-            var menu = screen.Top<MainMenuViewModel>();
-            screen.Do($"pick 1 {menu.MenuItems.FindIndex(m => m.Name == item)}");
-            return screen;
-        }
-
         [Fact]
         public void DashboardTilesOpenTheirDetails()
         {
@@ -36,7 +27,7 @@ namespace RaldaNix.MyDealer.Tests
         [Fact]
         public void NewsOverviewThenDetailThenTheGalleryAtTheTappedImage()
         {
-            var screen = OpenFromMenu("Magazine");
+            var screen = TestServer.OpenFromMenu("Magazine");
             var overview = screen.Top<OverviewMagazine2ViewModel>();
             Assert.Equal(3, overview.Tiles.Count);
 
@@ -44,9 +35,7 @@ namespace RaldaNix.MyDealer.Tests
             var detail = screen.Top<NewsDetailViewModel>();
             Assert.Equal("Winterklaar met BMW", detail.Detail.Subtitle);
             Assert.Equal(3, detail.Detail.Images.Count);
-            var page = screen.Settle();
-            var second = page.Split('\n').First(l => l.Contains("[tap]") && l.Contains("news-2-2.jpg"));
-            var gallery = screen.Do($"tap {second.Trim().Split('.')[0]}");
+            var gallery = screen.TapOn("news-2-2.jpg");
 
             var carousel = screen.Top<ImageCarouselViewModel>();
             Assert.Equal(1, carousel.Position);
@@ -58,13 +47,13 @@ namespace RaldaNix.MyDealer.Tests
         [Fact]
         public void EventsOverviewThenDetailWithTheListDatesThenSaveToCalendar()
         {
-            var screen = OpenFromMenu("Evenementen");
-            var events = screen.Top<EventsViewModel>();
+            var screen = TestServer.OpenFromMenu("Evenementen");
+            screen.Top<EventsViewModel>();
 
             screen.Do("pick 1 1");
             var detail = screen.Top<EventsDetailViewModel>();
             Assert.Equal("Rijtraining op circuit", detail.Detail.Subtitle);
-            var output = screen.Do("tap " + screen.Settle().Split('\n').First(l => l.Contains(Translations.SaveEventButtonText)).Trim().Split('.')[0]);
+            var output = screen.TapOn(Translations.SaveEventButtonText);
 
             Assert.Contains("[calendar] Rijtraining op circuit 2027-03-05 09:00 - 2027-03-05 17:00", output);
         }
@@ -72,7 +61,7 @@ namespace RaldaNix.MyDealer.Tests
         [Fact]
         public void PullToRefreshFetchesAnew()
         {
-            var screen = OpenFromMenu("Evenementen");
+            var screen = TestServer.OpenFromMenu("Evenementen");
             var events = screen.Top<EventsViewModel>();
             var seeded = TestServer.Backend.Data.Events.ToList();
             TestServer.Backend.Data.Events.RemoveAt(1);

@@ -107,6 +107,27 @@ namespace RaldaNix.MyDealer.Tests
             return screen.Settle();
         }
 
+        /// <summary>
+        /// Taps the numbered control whose line shows the text.
+        /// </summary>
+        public static string TapOn(this Screen screen, string text, string input = "")
+        {
+            var line = screen.Settle().Split('\n').First(l => l.Contains(text) && l.Trim().Length > 0 && char.IsDigit(l.Trim()[0]));
+            return screen.Do("tap " + line.Trim().Split('.')[0], input);
+        }
+
+        /// <summary>
+        /// Opens a screen from the side menu, by its menu item's name.
+        /// </summary>
+        public static Screen OpenFromMenu(string item)
+        {
+            var screen = Launch(signedIn: true);
+            screen.Do("tap 1");
+            var menu = screen.Top<MainMenuViewModel>();
+            screen.Do($"pick 1 {menu.MenuItems.FindIndex(m => m.Name == item)}");
+            return screen;
+        }
+
         class OAuthSessionReset : OAuthSession
         {
             public void Clear() => UpdateSession(string.Empty, string.Empty, string.Empty, 0);

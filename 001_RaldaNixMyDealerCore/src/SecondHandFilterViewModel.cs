@@ -36,10 +36,11 @@ namespace RaldaNix.MyDealer.Core
         FilterItem _selectedFilter;
         FilterItem _selectedPrice;
         readonly Dictionary<int, List<FilterItem>> _optionsByFilter = new Dictionary<int, List<FilterItem>>();
+        readonly Dictionary<FilterItem, int> _filterOfOption = new Dictionary<FilterItem, int>();
         MvxCommand _applyFilterCommand;
         MvxCommand _clearAllCommand;
         MvxCommand _closeCommand;
-        MvxCommand<FilterItem> _optionTappedCommand;
+        MvxCommand<ItemTappedEventArgs> _optionTappedCommand;
 
         public SecondHandFilterViewModel(IModelFacade modelFacade) : base(modelFacade)
         {
@@ -96,7 +97,7 @@ namespace RaldaNix.MyDealer.Core
         /// <summary>
         /// A tapped option is chosen, or no longer chosen.
         /// </summary>
-        public ICommand OptionTappedCommand => _optionTappedCommand = _optionTappedCommand ?? new MvxCommand<FilterItem>(ToggleOption);
+        public ICommand OptionTappedCommand => _optionTappedCommand = _optionTappedCommand ?? new MvxCommand<ItemTappedEventArgs>(e => ToggleOption(e.Item as FilterItem));
 
         public void Init()
         {
@@ -110,6 +111,8 @@ namespace RaldaNix.MyDealer.Core
             {
                 _optionsByFilter[filter.Id] = (filter.Options ?? new List<Filter>())
                     .Select(o => new FilterItem { Id = o.Id, Title = o.Description, PK = o.Pk }).ToList();
+                foreach (var option in _optionsByFilter[filter.Id])
+                    _filterOfOption[option] = filter.Id;
             }
             PriceOptions = _allFilters.Any(f => f.Id == PriceFilterId) ? _optionsByFilter[PriceFilterId] : new List<FilterItem>();
             Filters = _allFilters.Where(f => f.Id != PriceFilterId)
@@ -119,11 +122,11 @@ namespace RaldaNix.MyDealer.Core
 
         void ToggleOption(FilterItem option)
         {
-            if (option == null || SelectedFilter == null)
+            if (option == null)
                 return;
 
             option.Selected = !option.Selected;
-            var pair = Tuple.Create(SelectedFilter.Id, option.Id);
+            var pair = Tuple.Create(_filterOfOption[option], option.Id);
             if (option.Selected)
                 _idsToAdd.Add(pair);
             else

@@ -1,3 +1,5 @@
+using Newtonsoft.Json;
+
 namespace RaldaNix.MyDealer.Core
 {
     /// <summary>
@@ -7,6 +9,7 @@ namespace RaldaNix.MyDealer.Core
     {
         public T Response { get; set; }
 
+        [JsonConstructor]
         public ServerResponse(bool success, T response) : base(success)
         {
             Response = response;

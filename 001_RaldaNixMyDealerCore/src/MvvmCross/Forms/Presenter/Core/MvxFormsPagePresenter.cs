@@ -1,5 +1,6 @@
 namespace MvvmCross.Forms.Presenter.Core {
     using System;
+    using System.Collections.Generic;
     using System.Linq;
     using MvvmCross.Core.ViewModels;
     using MvvmCross.Core.Views;
@@ -107,11 +108,20 @@ namespace MvvmCross.Forms.Presenter.Core {
             viewModel.RootContentPageActivated();
         }
 
+        /// <summary>
+        /// The second-hand screens are shown on the stock pages.
+        /// </summary>
+        static readonly Dictionary<Type, Type> SharedPages = new Dictionary<Type, Type>
+        {
+            { typeof(SecondHandViewModel), typeof(StockPage) },
+            { typeof(SecondHandFilterViewModel), typeof(StockFilterPage) }
+        };
+
         static Page CreatePage(IMvxViewModel viewModel)
         {
             var viewModelType = viewModel.GetType();
             var pageName = viewModelType.FullName.Substring(0, viewModelType.FullName.Length - "ViewModel".Length) + "Page";
-            var pageType = viewModelType.Assembly.GetType(pageName)
+            var pageType = (SharedPages.TryGetValue(viewModelType, out var shared) ? shared : viewModelType.Assembly.GetType(pageName))
                            ?? throw new InvalidOperationException($"No page {pageName} for {viewModelType.Name}");
             var page = (Page)Activator.CreateInstance(pageType);
             page.BindingContext = viewModel;
