@@ -10,9 +10,11 @@ using MvvmCross.Forms.Presenter.Core;
 using MvvmCross.Platform;
 using Newtonsoft.Json.Linq;
 using PushNotification.Plugin.Abstractions;
+using RaldaNix.MyDealer.Core;
 using RaldaNix.MyDealer.Core.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Headless;
 
 namespace RaldaNix.MyDealer.Host
 {
@@ -145,6 +147,12 @@ namespace RaldaNix.MyDealer.Host
 
         public string Draw()
         {
+            lock (HeadlessForms.MainThread)
+                return DrawPage();
+        }
+
+        string DrawPage()
+        {
             var page = TopPage;
             if (page != _shown)
             {
@@ -202,6 +210,12 @@ namespace RaldaNix.MyDealer.Host
                 case Picker picker:
                     line = $"[picker] {picker.SelectedItem?.ToString() ?? "-"}: {string.Join(" | ", Enumerable.Range(0, picker.Items.Count).Select(i => picker.Items[i]))}";
                     break;
+                case WebView web when web.Source is HtmlWebViewSource html:
+                    text.AppendLine($"    [web] {PlainText(html.Html)}");
+                    break;
+                case NonScrollableWebView body:
+                    text.AppendLine($"    [web] {PlainText(body.WebviewSource)}");
+                    break;
                 case ActivityIndicator busy when busy.IsRunning:
                     text.AppendLine(Busy);
                     break;
@@ -236,6 +250,9 @@ namespace RaldaNix.MyDealer.Host
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
                 Walk(child, text);
         }
+
+        static string PlainText(string html)
+            => System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]*>", " "), "\\s+", " ").Trim();
 
         static string CellText(Cell cell)
         {

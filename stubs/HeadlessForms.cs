@@ -18,6 +18,9 @@ namespace Xamarin.Forms.Platform.Headless
         /// <summary>The URIs the app asked the platform to open, in order.</summary>
         public static List<Uri> OpenedUris { get; } = new List<Uri>();
 
+        /// <summary>Held while the main thread works, so a drawing sees the screen at rest.</summary>
+        public static object MainThread { get; } = new object();
+
         public static void Init()
         {
             Device.PlatformServices = new HeadlessPlatformServices();
@@ -68,11 +71,39 @@ namespace Xamarin.Forms.Platform.Headless
 
         class HeadlessPlatformServices : IPlatformServices
         {
+            [ThreadStatic]
+            static Queue<Action> _posted;
+
             public bool IsInvokeRequired => false;
             public string RuntimePlatform => Device.Android;
             public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-            public void BeginInvokeOnMainThread(Action action) => action();
+            /// <summary>
+            /// Runs the action now, one at a time as on a main thread; one posted while another
+            /// runs waits until that one ends.
+            /// </summary>
+            public void BeginInvokeOnMainThread(Action action)
+            {
+                lock (MainThread)
+                {
+                    if (_posted != null)
+                    {
+                        _posted.Enqueue(action);
+                        return;
+                    }
+                    _posted = new Queue<Action>();
+                    try
+                    {
+                        action();
+                        while (_posted.Count > 0)
+                            _posted.Dequeue()();
+                    }
+                    finally
+                    {
+                        _posted = null;
+                    }
+                }
+            }
             public Ticker CreateTicker() => new HeadlessTicker();
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
 

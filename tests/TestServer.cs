@@ -41,6 +41,7 @@ namespace RaldaNix.MyDealer.Tests
             new OAuthSessionReset().Clear();
             Settings.InitialSyncDone = false;
             Settings.UserDealers = string.Empty;
+            Settings.Language = "nl-BE";
             Backend.FindUser(Username).Dealers.Clear();
             new App().Initialize();
             return Mvx.Resolve<IModelFacade>();
@@ -50,9 +51,10 @@ namespace RaldaNix.MyDealer.Tests
         /// Launches the app as the head does, signed in and synced first when asked, and waits
         /// for its first screen.
         /// </summary>
-        public static Screen Launch(bool signedIn, Core.Helpers.PushNotification push = null)
+        public static Screen Launch(bool signedIn, Core.Helpers.PushNotification push = null, params int[] dealers)
         {
             var facade = Facade();
+            Backend.FindUser(Username).Dealers.AddRange(dealers);
             if (signedIn)
                 Xunit.Assert.True(facade.LoginAndFetchData(Username, Password).GetAwaiter().GetResult());
             var screen = new Screen(Boot.Start(push));
@@ -73,7 +75,8 @@ namespace RaldaNix.MyDealer.Tests
             try
             {
                 screen.Execute(command);
-                return output + screen.Settle();
+                var page = screen.Settle();
+                return output + page;
             }
             finally
             {
@@ -112,16 +115,16 @@ namespace RaldaNix.MyDealer.Tests
         /// </summary>
         public static string TapOn(this Screen screen, string text, string input = "")
         {
-            var line = screen.Settle().Split('\n').First(l => l.Contains(text) && l.Trim().Length > 0 && char.IsDigit(l.Trim()[0]));
+            var line = screen.Settle().Split('\n').First(l => l.Contains(text) && System.Text.RegularExpressions.Regex.IsMatch(l, "^ ?\\d+\\. "));
             return screen.Do("tap " + line.Trim().Split('.')[0], input);
         }
 
         /// <summary>
         /// Opens a screen from the side menu, by its menu item's name.
         /// </summary>
-        public static Screen OpenFromMenu(string item)
+        public static Screen OpenFromMenu(string item, params int[] dealers)
         {
-            var screen = Launch(signedIn: true);
+            var screen = Launch(signedIn: true, null, dealers);
             screen.Do("tap 1");
             var menu = screen.Top<MainMenuViewModel>();
             screen.Do($"pick 1 {menu.MenuItems.FindIndex(m => m.Name == item)}");

@@ -122,7 +122,7 @@ namespace RaldaNix.MyDealer.Core
             else
             {
                 // .Result blocks the calling thread until the authenticated URL is fetched.
-                ShowViewModel<ExternalWebViewViewModel>(new { url = _webService.FetchExternalUrlWithAuthHeader(item.Url).Result, titleId = item.Name },
+                ShowViewModel<ExternalWebViewViewModel>(new { webViewSource = _webService.FetchExternalUrlWithAuthHeader(item.Url).Result, pageTitle = item.Name },
                     PresentationHints.BundlePresentedOnDetail(false, false));
             }
         }
