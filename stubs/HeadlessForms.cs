@@ -24,9 +24,39 @@ namespace Xamarin.Forms.Platform.Headless
         public static void Init()
         {
             Device.PlatformServices = new HeadlessPlatformServices();
+            SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
             Device.Info = new HeadlessDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, HeadlessResourcesProvider>();
+        }
+
+        /// <summary>
+        /// The UI code's continuations after an await run one at a time on the main thread, as a
+        /// platform's UI thread would run them.
+        /// </summary>
+        class MainThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback callback, object state)
+                => ThreadPool.QueueUserWorkItem(_ => Send(callback, state));
+
+            public override void Send(SendOrPostCallback callback, object state)
+            {
+                lock (MainThread)
+                {
+                    var previous = Current;
+                    SetSynchronizationContext(this);
+                    try
+                    {
+                        callback(state);
+                    }
+                    finally
+                    {
+                        SetSynchronizationContext(previous);
+                    }
+                }
+            }
+
+            public override SynchronizationContext CreateCopy() => this;
         }
 
         class HeadlessDeviceInfo : DeviceInfo
