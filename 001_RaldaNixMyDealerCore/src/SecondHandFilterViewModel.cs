@@ -29,7 +29,6 @@ namespace RaldaNix.MyDealer.Core
         /// </summary>
         protected List<Tuple<int, int>> _idsToAdd = new List<Tuple<int, int>>();
 
-        List<Filter> _allFilters = new List<Filter>();
         List<FilterItem> _filters = new List<FilterItem>();
         List<FilterItem> _options = new List<FilterItem>();
         List<FilterItem> _priceOptions = new List<FilterItem>();
@@ -106,16 +105,16 @@ namespace RaldaNix.MyDealer.Core
 
         async void LoadFilters()
         {
-            _allFilters = (await _modelFacade.GetFilters())?.ToList() ?? new List<Filter>();
-            foreach (var filter in _allFilters)
+            var filters = (await _modelFacade.GetFilters())?.ToList() ?? new List<Filter>();
+            foreach (var filter in filters)
             {
                 _optionsByFilter[filter.Id] = (filter.Options ?? new List<Filter>())
                     .Select(o => new FilterItem { Id = o.Id, Title = o.Description, PK = o.Pk }).ToList();
                 foreach (var option in _optionsByFilter[filter.Id])
                     _filterOfOption[option] = filter.Id;
             }
-            PriceOptions = _allFilters.Any(f => f.Id == PriceFilterId) ? _optionsByFilter[PriceFilterId] : new List<FilterItem>();
-            Filters = _allFilters.Where(f => f.Id != PriceFilterId)
+            PriceOptions = _optionsByFilter.TryGetValue(PriceFilterId, out var prices) ? prices : new List<FilterItem>();
+            Filters = filters.Where(f => f.Id != PriceFilterId)
                 .Select(f => new FilterItem { Id = f.Id, Title = f.Description, PK = f.Pk }).ToList();
             SelectedFilter = Filters.FirstOrDefault();
         }
