@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics.Metrics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -30,9 +31,27 @@ namespace RaldaNix.MyDealer.Host
         readonly List<Element> _items = new List<Element>();
         Page _shown;
 
+        static long _requests;
+        static readonly MeterListener Requests = new MeterListener();
+
         public Screen(Application application)
         {
             _application = application;
+        }
+
+        /// <summary>
+        /// Counts the HTTP requests in flight from .NET's own HTTP metrics; the screen waits for
+        /// them as for a busy indicator, since a screen's work goes on after its indicator stops.
+        /// </summary>
+        static Screen()
+        {
+            Requests.InstrumentPublished = (instrument, listener) =>
+            {
+                if (instrument.Meter.Name == "System.Net.Http" && instrument.Name == "http.client.active_requests")
+                    listener.EnableMeasurementEvents(instrument);
+            };
+            Requests.SetMeasurementEventCallback<long>((instrument, change, tags, state) => Interlocked.Add(ref _requests, change));
+            Requests.Start();
         }
 
         MasterDetailPage MasterDetail => _application.MainPage as MasterDetailPage;
@@ -139,7 +158,7 @@ namespace RaldaNix.MyDealer.Host
             {
                 Thread.Sleep(150);
                 var again = Draw();
-                unchanged = again == drawn && !again.Contains(Busy) ? unchanged + 1 : 0;
+                unchanged = again == drawn && !again.Contains(Busy) && Interlocked.Read(ref _requests) == 0 ? unchanged + 1 : 0;
                 drawn = again;
             }
             return drawn;
