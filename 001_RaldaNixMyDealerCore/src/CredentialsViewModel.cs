@@ -153,11 +153,7 @@ namespace RaldaNix.MyDealer.Core
                     return;
                 }
                 Settings.IsGuest = false;
-                // A user without preferred dealers chooses them first.
-                if (_modelFacade.SelectedUserDealers.IsNotNullOrEmpty())
-                    ShowViewModel<MvxBaseMDViewModel>(null);
-                else
-                    ShowViewModel<DealerSelectionViewModel>();
+                ShowDealerSelectionOrMainScreen();
             }
             finally
             {

@@ -223,11 +223,7 @@ namespace RaldaNix.MyDealer.Core {
                     // after this login.
                     Settings.IsGuest = false;
 
-                    // A user without preferred dealers chooses them first.
-                    if (_modelFacade.SelectedUserDealers.IsNotNullOrEmpty ())
-                        ShowViewModel<MvxBaseMDViewModel> (null);
-                    else
-                        ShowViewModel<DealerSelectionViewModel> ();
+                    ShowDealerSelectionOrMainScreen ();
 
                 } else {
                     await ShowErrorAlert ();

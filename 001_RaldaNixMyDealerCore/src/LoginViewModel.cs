@@ -185,11 +185,7 @@ namespace RaldaNix.MyDealer.Core {
                 if (result) {
                     Settings.IsGuest = false;
 
-                    // A user without preferred dealers chooses them first.
-                    if (_modelFacade.SelectedUserDealers.IsNotNullOrEmpty ())
-                        ShowViewModel<MvxBaseMDViewModel> (null);
-                    else
-                        ShowViewModel<DealerSelectionViewModel> ();
+                    ShowDealerSelectionOrMainScreen ();
                 } else {
                     LoginError = true;
                     ErrorMessage = Translations.LoginFailure;

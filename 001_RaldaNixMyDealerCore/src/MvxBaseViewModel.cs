@@ -55,6 +55,18 @@ namespace RaldaNix.MyDealer.Core
                 dialogs.HideLoading();
         }
 
+        /// <summary>
+        /// After a sign-in: a user without preferred dealers chooses them first, the others go to
+        /// the main screen.
+        /// </summary>
+        protected void ShowDealerSelectionOrMainScreen()
+        {
+            if (_modelFacade.SelectedUserDealers.IsNotNullOrEmpty())
+                ShowViewModel<MvxBaseMDViewModel>(null);
+            else
+                ShowViewModel<DealerSelectionViewModel>();
+        }
+
         protected void ShowModalView<TViewModel>() where TViewModel : IMvxViewModel
         {
             ChangePresentation(new MvxModalPresentationHint(typeof(TViewModel)));

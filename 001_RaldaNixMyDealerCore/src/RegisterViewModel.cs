@@ -215,11 +215,7 @@ namespace RaldaNix.MyDealer.Core {
                     // A failed guest login or registration leaves the user on this screen with no
                     // message.
                     if(login){
-                        // A user without preferred dealers chooses them first.
-                        if (_modelFacade.SelectedUserDealers.IsNotNullOrEmpty ())
-                            ShowViewModel<MvxBaseMDViewModel> (null);
-                        else
-                            ShowViewModel<DealerSelectionViewModel> ();
+                        ShowDealerSelectionOrMainScreen ();
                     }
                 }
             } catch (Exception) {
