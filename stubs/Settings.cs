@@ -43,29 +43,27 @@ namespace Plugin.Settings
     public class FileSettings : ISettings
     {
         readonly string _file;
-        readonly object _lock = new object();
+        readonly Dictionary<string, string> _values;
 
+        /// <summary>Reads the file once; each change is written through to it.</summary>
         public FileSettings(string file)
         {
             _file = file;
+            _values = File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
         }
-
-        Dictionary<string, string> Read()
-            => File.Exists(_file) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(_file)) : new Dictionary<string, string>();
 
         public T GetValueOrDefault<T>(string key, T defaultValue)
         {
-            lock (_lock)
-                return Read().TryGetValue(key, out var json) ? JsonConvert.DeserializeObject<T>(json) : defaultValue;
+            lock (_values)
+                return _values.TryGetValue(key, out var json) ? JsonConvert.DeserializeObject<T>(json) : defaultValue;
         }
 
         public bool AddOrUpdateValue<T>(string key, T value)
         {
-            lock (_lock)
+            lock (_values)
             {
-                var values = Read();
-                values[key] = JsonConvert.SerializeObject(value);
-                File.WriteAllText(_file, JsonConvert.SerializeObject(values));
+                _values[key] = JsonConvert.SerializeObject(value);
+                File.WriteAllText(_file, JsonConvert.SerializeObject(_values));
                 return true;
             }
         }
