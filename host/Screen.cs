@@ -103,7 +103,7 @@ namespace RaldaNix.MyDealer.Host
         }
 
         /// <summary>
-        /// type N text, tap N, pick N i, back, push json.
+        /// type N text, tap N, pick N i, refresh, back, push json.
         /// </summary>
         public void Execute(string line)
         {
@@ -130,6 +130,12 @@ namespace RaldaNix.MyDealer.Host
                     var picked = Item(parts[1]);
                     if (picked is ListView listView) listView.NotifyRowTapped(index, null);
                     else if (picked is Picker picker) picker.SelectedIndex = index;
+                    else if (picked is CarouselView carousel) carousel.Position = index;
+                    break;
+                case "refresh":
+                    var pulled = TopPage?.Descendants().FirstOrDefault(e => e is RefreshView || e is ListView list && list.IsPullToRefreshEnabled);
+                    if (pulled is ListView pulledList) ((IListViewController)pulledList).SendRefreshing();
+                    else if (pulled is RefreshView refreshView) refreshView.IsRefreshing = true;
                     break;
                 case "back":
                     if (MasterDetail?.IsPresented == true && TopPage == MasterDetail.Master)
@@ -227,7 +233,7 @@ namespace RaldaNix.MyDealer.Host
                     line = $"[switch] {(toggle.IsToggled ? "on" : "off")}";
                     break;
                 case Picker picker:
-                    line = $"[picker] {picker.SelectedItem?.ToString() ?? "-"}: {string.Join(" | ", Enumerable.Range(0, picker.Items.Count).Select(i => picker.Items[i]))}";
+                    line = $"[picker] {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "-")}: {string.Join(" | ", Enumerable.Range(0, picker.Items.Count).Select(i => picker.Items[i]))}";
                     break;
                 case WebView web when web.Source is HtmlWebViewSource html:
                     text.AppendLine($"    [web] {PlainText(html.Html)}");
@@ -244,6 +250,15 @@ namespace RaldaNix.MyDealer.Host
                     var cells = ((ITemplatedItemsView<Cell>)listView).TemplatedItems;
                     for (var i = 0; i < cells.Count; i++)
                         text.AppendLine($"      {i}: {CellText(cells[i])}");
+                    return;
+                case CarouselView carousel:
+                    var shown = carousel.ItemTemplate?.CreateContent() as View;
+                    if (shown != null)
+                        shown.BindingContext = carousel.ItemsSource?.Cast<object>().ElementAtOrDefault(carousel.Position);
+                    var images = new List<string>();
+                    Collect(shown, images);
+                    _items.Add(carousel);
+                    text.AppendLine($"{_items.Count,2}. [carousel] {string.Join(" | ", images).Trim('[', ']')}");
                     return;
                 case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
                     var texts = new List<string>();
