@@ -7,6 +7,7 @@ using RaldaNix.MyDealer.Core;
 using RaldaNix.MyDealer.Core.Helpers;
 using RaldaNix.MyDealer.Host;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Headless;
 
 namespace RaldaNix.MyDealer.Tests
 {
@@ -95,7 +96,8 @@ namespace RaldaNix.MyDealer.Tests
         /// </summary>
         public static string Run(this Screen screen, System.Windows.Input.ICommand command, object parameter = null)
         {
-            command.Execute(parameter);
+            lock (HeadlessForms.MainThread)
+                command.Execute(parameter);
             return screen.Settle();
         }
 
