@@ -108,6 +108,9 @@ namespace RaldaNix.MyDealer.Host
         public void Execute(string line)
         {
             var parts = line.Split(new[] { ' ' }, 3);
+            // The finger acts on the main thread, as a platform's touch events do, so a screen's
+            // continuations wait until its page is built and bound.
+            lock (HeadlessForms.MainThread)
             switch (parts[0])
             {
                 case "type":
@@ -217,7 +220,7 @@ namespace RaldaNix.MyDealer.Host
             string line = null;
             switch (element)
             {
-                case Label label when !string.IsNullOrEmpty(label.Text):
+                case Label label when !string.IsNullOrEmpty(label.Text) && !label.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
                     line = label.Text;
                     break;
                 case Entry entry:

@@ -68,10 +68,13 @@ namespace RaldaNix.MyDealer.Tests
             var detail = screen.Top<SecondHandDetailViewModel>();
             Assert.Equal(cars.ItemListSource[2].Id, detail.Detail.Id);
             Assert.StartsWith("€ ", detail.Price);
-            Assert.Equal(new[] { "Brandstof", "Bouwjaar", "Kilometerstand", "Kleur" }, detail.Specifications.Select(s => s.Item1));
+            Assert.Equal(new[] { "Brandstof", "Bouwjaar", "Kilometerstand", "Kleur", "Contact" }, detail.Specifications.Select(s => s.Item1));
             Assert.Equal(3, detail.Images.Count);
-            Assert.StartsWith("mailto:", detail.Detail.ContactUrl);
-            Assert.Contains(detail.Price, screen.Settle());
+            var page = screen.Settle();
+            Assert.Contains(detail.Price, page);
+            // The contact line, tappable right after the three gallery images, mails the seller.
+            Assert.Contains(" 4. [tap] sales@example.com", page);
+            Assert.Contains("[open] mailto:sales@example.com?", screen.Do("tap 4"));
         }
 
         [Fact]

@@ -23,8 +23,6 @@ namespace RaldaNix.MyDealer.Core
         {
         }
 
-        public string TextContactSeller => Translations.ContactSeller;
-        public string TextSpecifications => Translations.Specifications;
         public string TextTechnicalSpecifications => Translations.TechnicalSpecifications;
 
         public CarDetail Detail

@@ -19,6 +19,8 @@ namespace MyDealer.Server
             return app;
         }
 
+        const string SellerAddress = "sales@example.com";
+
         static IResult Error(string message) => Results.Json(new Dictionary<string, string> { { "Message", message } }, statusCode: 400);
 
         static IResult Quoted(string text) => Results.Content(JsonSerializer.Serialize(text), "application/json");
@@ -262,9 +264,10 @@ namespace MyDealer.Server
                 { "description", Text(c, "description") },
                 { "image", Url(request, Text(c, "image")) },
                 { "details", c.GetProperty("details") },
-                { "dynamicdetails", c.GetProperty("dynamicdetails") },
+                // The detail ends with the seller's contact, the address its contacturl writes to.
+                { "dynamicdetails", detail ? c.GetProperty("dynamicdetails").EnumerateArray().Cast<object>().Append(new { id = 14, title = "Contact", value = $"Verkoopdienst;{SellerAddress}" }).ToList() : c.GetProperty("dynamicdetails") },
                 { "images", detail ? c.GetProperty("images").EnumerateArray().Select(i => Url(request, i.GetString())).ToList() : null },
-                { "contacturl", detail ? $"mailto:sales@dealer.example?subject={Uri.EscapeDataString(Text(c, "description"))}%20{c.GetProperty("id").GetInt32()}" : null }
+                { "contacturl", detail ? $"mailto:{SellerAddress}?subject={Uri.EscapeDataString(Text(c, "description"))}%20{c.GetProperty("id").GetInt32()}" : null }
             };
 
             Data("/api/v3/article/list", async (context, user) =>
