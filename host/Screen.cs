@@ -220,7 +220,13 @@ namespace RaldaNix.MyDealer.Host
             string line = null;
             switch (element)
             {
-                case Label label when !string.IsNullOrEmpty(label.Text) && !label.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    var texts = new List<string>();
+                    Collect(view, texts);
+                    _items.Add(view);
+                    text.AppendLine($"{_items.Count,2}. [tap] {string.Join(" | ", texts)}");
+                    return;
+                case Label label when !string.IsNullOrEmpty(label.Text):
                     line = label.Text;
                     break;
                 case Entry entry:
@@ -262,12 +268,6 @@ namespace RaldaNix.MyDealer.Host
                     Collect(shown, images);
                     _items.Add(carousel);
                     text.AppendLine($"{_items.Count,2}. [carousel] {string.Join(" | ", images).Trim('[', ']')}");
-                    return;
-                case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
-                    var texts = new List<string>();
-                    Collect(view, texts);
-                    _items.Add(view);
-                    text.AppendLine($"{_items.Count,2}. [tap] {string.Join(" | ", texts)}");
                     return;
             }
 
