@@ -85,6 +85,19 @@ namespace RaldaNix.MyDealer.Tests
         }
 
         [Fact]
+        public async Task NewsAndEventsPagesAndFiltersAreEachFetchedAndCachedApart()
+        {
+            var facade = TestServer.Facade();
+            Assert.True(await facade.LoginAndFetchData(TestServer.Username, TestServer.Password));
+
+            var news = await facade.FetchNewsItems(0, 20);
+            Assert.Equal(news.Skip(1).Select(n => n.Id), (await facade.FetchNewsItems(1, 20)).Select(n => n.Id));
+            var events = await facade.FetchEventsItems(0, 20);
+            Assert.Equal(events.Skip(1).Select(e => e.Id), (await facade.FetchEventsItems(1, 20)).Select(e => e.Id));
+            Assert.Empty(await facade.FetchEventsItems(0, 20, "no such title"));
+        }
+
+        [Fact]
         public async Task ANewsDetailCarriesItsBodyAndImages()
         {
             var facade = TestServer.Facade();
@@ -103,10 +116,14 @@ namespace RaldaNix.MyDealer.Tests
         public async Task PushRegistrationAndUpdate()
         {
             var facade = TestServer.Facade();
+            Assert.True(await facade.LoginAndFetchData(TestServer.Username, TestServer.Password));
+            Assert.NotNull(await facade.FetchNewsDetail(1));
 
             Assert.True(await facade.RegisterDeviceToPushService("token-1"));
             var id = Settings.DeviceRegistrationId;
             Assert.Equal("token-1", TestServer.Backend.PushRegistrations[id]);
+            // The user's bearer token stays with the backend's own calls.
+            Assert.True(string.IsNullOrEmpty(TestServer.Backend.PushAuthorization));
             Assert.True(await facade.UpdateDeviceInPushService("token-2"));
             Assert.Equal("token-2", TestServer.Backend.PushRegistrations[id]);
 

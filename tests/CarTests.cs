@@ -1,5 +1,9 @@
+using System;
+using System.Collections.ObjectModel;
 using System.Linq;
+using System.Text.RegularExpressions;
 using RaldaNix.MyDealer.Core;
+using Xamarin.Forms.Platform.Headless;
 using Xunit;
 
 namespace RaldaNix.MyDealer.Tests
@@ -21,6 +25,11 @@ namespace RaldaNix.MyDealer.Tests
             Assert.True(stock.HideShowMoreButton);
             Assert.DoesNotContain(Translations.LoadMore, screen.Settle());
             Assert.False(stock.ShowEmptyState);
+
+            // A page disposed before it was ever laid out has no cars to release yet.
+            lock (HeadlessForms.MainThread)
+                new StockPage { BindingContext = stock }.Dispose();
+            Assert.True(stock.DisposeChildren);
         }
 
         [Fact]
@@ -75,6 +84,16 @@ namespace RaldaNix.MyDealer.Tests
             // The contact line, tappable right after the three gallery images, mails the seller.
             Assert.Contains(" 4. [tap] sales@example.com", page);
             Assert.Contains("[open] mailto:sales@example.com?", screen.Do("tap 4"));
+
+            // New images and specifications replace the ones shown.
+            lock (HeadlessForms.MainThread)
+            {
+                detail.Images = new ObservableCollection<string>(detail.Images);
+                detail.Specifications = new ObservableCollection<Tuple<string, string>>(detail.Specifications);
+            }
+            page = screen.Settle();
+            Assert.Single(Regex.Matches(page, Regex.Escape(detail.Images[0])));
+            Assert.Single(Regex.Matches(page, "sales@example.com"));
         }
 
         [Fact]

@@ -13,10 +13,17 @@ namespace RaldaNix.MyDealer.Tests
         [Fact]
         public void SavedDealersAreOnlyTheSelectedOnesAndStaySelected()
         {
+            // A user without preferred dealers sees them all unselected.
+            Assert.DoesNotContain(TestServer.OpenFromMenu("Instellingen").Top<SettingsViewModel>().Dealers, d => d.Selected);
+
             var screen = TestServer.OpenFromMenu("Instellingen", 1);
             var settings = screen.Top<SettingsViewModel>();
             Assert.Equal(new[] { 1 }, settings.Dealers.Where(d => d.Selected).Select(d => d.Id));
 
+            screen.TapOn(Translations.DealerTab);
+            screen.TapOn(Translations.LanguageTab);
+            // Only the open tab shows as selected.
+            Assert.Equal(Colors.InactiveTabBackgroundColor, screen.TopPage.FindByName<Button>("DealerTab").BackgroundColor);
             screen.TapOn(Translations.DealerTab);
             screen.Do("pick 5 0");
             screen.Do("pick 5 3");
@@ -81,7 +88,13 @@ namespace RaldaNix.MyDealer.Tests
         [Fact]
         public void TheMenuItemWithAUrlShowsThePageFetchedWithTheToken()
         {
-            var screen = TestServer.OpenFromMenu("Afspraak maken", 1);
+            var screen = TestServer.Launch(signedIn: true, null, 1);
+            // The token is refreshed first, without blocking the main thread that the refresh
+            // continues on.
+            TestServer.Backend.ExpireAccessTokens();
+            Settings.TokenExpireTime = System.DateTime.Now.AddMinutes(-1).Ticks;
+            screen.Do("tap 1");
+            screen.Do($"pick 1 {screen.Top<MainMenuViewModel>().MenuItems.FindIndex(m => m.Name == "Afspraak maken")}");
 
             var web = screen.Top<ExternalWebViewViewModel>();
             Assert.Equal("Afspraak maken", web.PageTitle);

@@ -18,8 +18,12 @@ namespace RaldaNix.MyDealer.Tests
             login.Password = "x";
             Assert.Contains(Translations.FillAllFields, screen.Run(login.LoginCommand));
 
-            login.Email = TestServer.Username;
+            // A top-level domain of four letters or more is a valid address too.
+            login.Email = "jan.peeters@dealer.brussels";
             login.Password = "wrong";
+            Assert.Contains(Translations.LoginFailure, screen.Run(login.LoginCommand));
+
+            login.Email = TestServer.Username;
             Assert.Contains(Translations.LoginFailure, screen.Run(login.LoginCommand));
             Assert.IsType<LoginPage>(screen.TopPage);
 
@@ -49,8 +53,9 @@ namespace RaldaNix.MyDealer.Tests
             register.Name = "Claes";
             register.FirstName = "An";
             register.LicensePlate = "2-DEF-456";
-            screen.Run(register.ContinueButtonCommand);
+            var page = screen.Run(register.ContinueButtonCommand);
             Assert.True(register.ShowPostalCode);
+            Assert.DoesNotContain(register.TextNamePlaceholder, page);
             register.PostalCode = "2000";
             screen.Run(register.ContinueButtonCommand);
 

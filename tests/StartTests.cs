@@ -55,6 +55,12 @@ namespace RaldaNix.MyDealer.Tests
             var article = Assert.IsType<NewsDetailViewModel>(Assert.IsType<NewsDetailPage>(screen.TopPage).BindingContext);
             Assert.Equal("Winterklaar met BMW", article.Detail.Subtitle);
             Assert.IsType<MvxBaseMDPage>(Application.Current.MainPage);
+
+            // An article id without a category opens that event, under the events' title.
+            screen = TestServer.Launch(signedIn: true, new Core.Helpers.PushNotification { CategoryId = "1" });
+            var detail = screen.Top<EventsDetailViewModel>();
+            Assert.Equal("Opendeurdagen", detail.Detail.Subtitle);
+            Assert.Equal("Evenementen", detail.Title);
         }
 
         [Fact]
@@ -65,6 +71,11 @@ namespace RaldaNix.MyDealer.Tests
             screen.Do("push {\"Category\":\"event\"}", "y\n");
             Assert.IsType<EventsPage>(screen.TopPage);
             Assert.NotEmpty(((EventsViewModel)screen.TopPage.BindingContext).Tiles);
+            Assert.Equal("Evenementen", screen.Top<EventsViewModel>().Title);
+
+            screen.Do("push {\"CategoryId\":\"1\"}", "y\n");
+            Assert.Equal("Opendeurdagen", screen.Top<EventsDetailViewModel>().Detail.Subtitle);
+            screen.Do("back");
 
             var output = screen.Do("push {\"Message\":\"hello\"}", "y\n");
             Assert.Contains(Translations.PushError, output);

@@ -63,7 +63,7 @@ namespace RaldaNix.MyDealer.Core
                     {
                         logger.Log("CUSTOM APP START: going to events overview...");
 
-                        ShowViewModel<EventsViewModel>(new { titleId = "1" }, PresentationHints.BundlePresentedOnDetail(false, true));
+                        ShowViewModel<EventsViewModel>(new { titleId = "2" }, PresentationHints.BundlePresentedOnDetail(false, true));
                     }
                 } else {
                     // Only logged; the user stays on the main screen.
@@ -73,9 +73,8 @@ namespace RaldaNix.MyDealer.Core
             else
             {
                 logger.Log("CUSTOM APP START: Category ID is not null!");
-                // Category is not null-checked on this branch, so a notification with an id but no
-                // category throws here.
-                if (push.Category.ToUpper().Equals("NEWS"))
+                // An id without a category opens the events detail, as every other category does.
+                if (push.Category?.ToUpper().Equals("NEWS") == true)
                 {
                     logger.Log("CUSTOM APP START: going to news detail...");
 
@@ -88,7 +87,7 @@ namespace RaldaNix.MyDealer.Core
                     logger.Log("CUSTOM APP START: going to events detail...");
 
                     //Load the events detail
-                    ShowViewModel<EventsDetailViewModel>(new { titleId = "1", articleId = push.CategoryId });
+                    ShowViewModel<EventsDetailViewModel>(new { titleId = "2", articleId = push.CategoryId });
                 }
             }
         }

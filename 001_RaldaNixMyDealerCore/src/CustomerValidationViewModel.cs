@@ -142,6 +142,7 @@ namespace RaldaNix.MyDealer.Core {
 
         private async void NumberEnteredAction(string number){
             try {
+                var codeBefore = CodeEntered;
                 // Delete only acts when there is something to remove, so deleting on an empty code
                 // is a no-op.
                 if (number.ToLower () == _removeCharacter.ToLower () && CodeEntered.Length > 0) {
@@ -150,9 +151,9 @@ namespace RaldaNix.MyDealer.Core {
                     CodeEntered = string.Concat (CodeEntered, number);
                 }
 
-                // Reached on every key press while five digits are held, so pressing delete after
-                // a fifth digit does not resend.
-                if (CodeEntered.Length == 5) {
+                // Only the key press that completes the fifth digit sends the code, so further
+                // presses while five digits are held do not resend it.
+                if (CodeEntered.Length == 5 && CodeEntered != codeBefore) {
                     SetBusy (true);
 
                     // The entered code is stored on the bundle object, which OnForgotPassword

@@ -162,9 +162,12 @@ namespace RaldaNix.MyDealer.Core
             SetBusy(false);
         }
 
+        // Items and sync load at the same time; the indicator stops when the last one ends.
+        private int _busyCount;
         protected override void SetBusy(bool busy)
         {
-            ShowActivityIndicator = busy;
+            _busyCount += busy ? 1 : -1;
+            ShowActivityIndicator = _busyCount > 0;
         }
 
         private void OnTileClicked(DashboardItem tileInfo)

@@ -235,9 +235,9 @@ namespace RaldaNix.MyDealer.Core
                 // the last item may have less images than others
                 if (Images != null)
                 {
-                    // Integer division plus one covers a partial last row, but adds an empty row
-                    // when the count divides evenly: 8 photos in 4 columns give 3 rows.
-                    var rowCount = (Images.Count / imageColumn) + 1;
+                    // Rounded up, so a partial last row counts: 8 photos in 4 columns give 2
+                    // rows, 9 give 3.
+                    var rowCount = (Images.Count + imageColumn - 1) / imageColumn;
 
                     HeightRequest = (rowCount * (ImageSizeHeight + RowSpacing)) + ExtraMargin;
                 }

@@ -149,7 +149,8 @@ namespace RaldaNix.MyDealer.Core
 		#region Bindings
 
 		/// <summary>
-		/// Load failures are swallowed here, so Tiles keeps its previous list.
+		/// Load failures are swallowed here, so Tiles keeps its previous list, and the busy
+		/// indicator stops.
 		/// </summary>
 		async void FetchEventItemsOnStartup()
 		{
@@ -159,6 +160,7 @@ namespace RaldaNix.MyDealer.Core
 			}
 			catch (Exception)
 			{
+				SetBusy(false);
 			}
 		}
 

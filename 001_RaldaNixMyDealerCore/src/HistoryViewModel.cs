@@ -86,11 +86,11 @@ namespace RaldaNix.MyDealer.Core
                 var changed = SetProperty(ref _showActivityIndicator, value);
                 if (changed)
                 {
-                    // With no list yet, the empty text follows the busy flag: shown while loading,
-                    // hidden after, which is the reverse of the non-null branch.
+                    // With no list yet, the empty text is hidden while loading and shown after,
+                    // as in the non-null branch.
                     if (History == null)
                     {
-                        ShowListEmptyText = value;
+                        ShowListEmptyText = !value;
                     }
                     else
                     {
@@ -212,28 +212,36 @@ namespace RaldaNix.MyDealer.Core
         async void RefreshView(Vehicle newVehicle)
         {
             SetBusy(true);
-
-            if (newVehicle != null && !string.IsNullOrEmpty(newVehicle.Vin))
+            try
             {
-                // Detail is fetched only for a different VIN; if it comes back null, the current
-                // vehicle is kept.
-                if (SelectedVehicle == null || SelectedVehicle.Vin != newVehicle.Vin)
+                if (newVehicle != null && !string.IsNullOrEmpty(newVehicle.Vin))
                 {
-                    var detailedVehicleInformation = await _modelFacade.GetVehicleDetail(newVehicle.Vin);
-                    SelectedVehicle = detailedVehicleInformation ?? SelectedVehicle;
+                    // Detail is fetched only for a different VIN; if it comes back null, the current
+                    // vehicle is kept.
+                    if (SelectedVehicle == null || SelectedVehicle.Vin != newVehicle.Vin)
+                    {
+                        var detailedVehicleInformation = await _modelFacade.GetVehicleDetail(newVehicle.Vin);
+                        SelectedVehicle = detailedVehicleInformation ?? SelectedVehicle;
+                    }
                 }
-            }
 
-            // History is cleared first so the old vehicle's entries do not show while the new ones
-            // load.
-            History = null;
-            if (SelectedVehicle != null)
-            {
-                var history = await _modelFacade.GetVehicleHistory(SelectedVehicle.Vin);
-                History = history?.ToList();
+                // History is cleared first so the old vehicle's entries do not show while the new ones
+                // load.
+                History = null;
+                if (SelectedVehicle != null)
+                {
+                    var history = await _modelFacade.GetVehicleHistory(SelectedVehicle.Vin);
+                    History = history?.ToList();
+                }
+                RaiseAllPropertiesChanged();
             }
-            RaiseAllPropertiesChanged();
-            SetBusy(false);
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                SetBusy(false);
+            }
         }
     }
 }

@@ -106,6 +106,9 @@ namespace RaldaNix.MyDealer.Core
 
         private void MakeView()
         {
+            // A new collection replaces the images of the previous one.
+            _uiItems.Clear();
+            _parentStack.Children.Clear();
             if (ItemSource != null)
             {
                 for (int i = 0; i < ItemSource.Count; i++)

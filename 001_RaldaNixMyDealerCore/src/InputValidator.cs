@@ -10,7 +10,7 @@ namespace RaldaNix.MyDealer.Core
         /// </summary>
         public static bool ValidateEmail(string sEmail)
         {
-            Match match = Regex.Match(sEmail.Trim(), @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            Match match = Regex.Match(sEmail.Trim(), @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             return match.Success;
         }
     }

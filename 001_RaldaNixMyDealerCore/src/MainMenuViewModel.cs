@@ -78,7 +78,7 @@ namespace RaldaNix.MyDealer.Core
             }
         }
 
-        void OnItemSelected(MenuItem item)
+        async void OnItemSelected(MenuItem item)
         {
             MessagingCenter.Send(this, "CloseMasterMenu");
             // Items without a Url open a built-in screen by id; items with one open an external
@@ -121,9 +121,16 @@ namespace RaldaNix.MyDealer.Core
             }
             else
             {
-                // .Result blocks the calling thread until the authenticated URL is fetched.
-                ShowViewModel<ExternalWebViewViewModel>(new { webViewSource = _webService.FetchExternalUrlWithAuthHeader(item.Url).Result, pageTitle = item.Name },
-                    PresentationHints.BundlePresentedOnDetail(false, false));
+                // The page is fetched with the token without blocking the UI thread; a failed
+                // fetch leaves the user where they are, as a failed menu load does.
+                try
+                {
+                    ShowViewModel<ExternalWebViewViewModel>(new { webViewSource = await _webService.FetchExternalUrlWithAuthHeader(item.Url), pageTitle = item.Name },
+                        PresentationHints.BundlePresentedOnDetail(false, false));
+                }
+                catch (Exception)
+                {
+                }
             }
         }
     }

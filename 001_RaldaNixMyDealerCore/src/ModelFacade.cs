@@ -139,9 +139,6 @@ namespace RaldaNix.MyDealer.Core
             {
                 var languageResponse = await _webService.FetchLanguages(new BaseRequest(Constants.AppName))
                     .ConfigureAwait(false);
-                // This method releases the indicator by hand instead of in a finally block, so
-                // each exit path has to release it exactly once.
-                CrossDevice.Current.ReleaseNetworkIndicator();
                 if (languageResponse.Success)
                 {
                     await SaveList(languageResponse.Response).ConfigureAwait(false);
@@ -151,8 +148,11 @@ namespace RaldaNix.MyDealer.Core
             }
             catch (Exception ex)
             {
-                CrossDevice.Current.ReleaseNetworkIndicator();
                 return false;
+            }
+            finally
+            {
+                CrossDevice.Current.ReleaseNetworkIndicator();
             }
         }
 
@@ -160,10 +160,12 @@ namespace RaldaNix.MyDealer.Core
         {
             var request = new NewsItemsRequest(offset, numberOfResults, filter);
             request.AppId = Constants.AppName;
+            // Each page and filter is cached under its own key.
+            var eventsCacheKey = $"{CacheKeyEvents}_{offset}_{numberOfResults}_{filter}";
             CrossDevice.Current.RequestNetworkIndicator();
             try
             {
-                var subscribedPostsResponse = await GetAndFetchLatest(CacheKeyEvents,
+                var subscribedPostsResponse = await GetAndFetchLatest(eventsCacheKey,
                     () =>
                     {
                         return _webService.FetchEventItems(request, CancellationToken.None);
@@ -177,7 +179,7 @@ namespace RaldaNix.MyDealer.Core
                 // On any failure the cached entry for this key is dropped so the next call goes to
                 // the service. This path returns null, while an unsuccessful response returns an
                 // empty list, so callers must handle both.
-                await _blobCache.Invalidate(CacheKeyEvents);
+                await _blobCache.Invalidate(eventsCacheKey);
                 return null;
             }
             finally
@@ -190,16 +192,17 @@ namespace RaldaNix.MyDealer.Core
         {
             var request = new NewsItemsRequest(offset, numberOfResults, filter);
             request.AppId = Constants.AppName;
+            var magazineCacheKey = $"{CacheKeyMagazine}_{offset}_{numberOfResults}_{filter}";
             CrossDevice.Current.RequestNetworkIndicator();
             try
             {
                 //Get and fetch cause will check if there is a cache, otherwise will execute the wbservice. If not it will update the cache if there is internet conection. 
-                var lastBlog = await GetAndFetchLatest( CacheKeyMagazine, () => { return _webService.FetchNewsItems(request, CancellationToken.None); }, forceFetch: forced);
+                var lastBlog = await GetAndFetchLatest( magazineCacheKey, () => { return _webService.FetchNewsItems(request, CancellationToken.None); }, forceFetch: forced);
                 return lastBlog != null && lastBlog.Success ? lastBlog.Response : new List<NewsItem>();
             }
             catch (Exception ex)
             {
-                await _blobCache.Invalidate(CacheKeyMagazine);
+                await _blobCache.Invalidate(magazineCacheKey);
                 return null;
             }
             finally
@@ -325,9 +328,9 @@ namespace RaldaNix.MyDealer.Core
 
         public async Task<VehiclePage> FetchAllSecondHandCars(int offset, List<FilterParam> filters = null)
         {
-            // Pages hold 18 cars, and offset is passed through unchanged. The indicator is
-            // released in finally but never requested in this method.
+            // Pages hold 18 cars, and offset is passed through unchanged.
             var request = new SecondHandStockRequest(Constants.AppName, offset, 18, FilterType.SecondHand, filters);
+            CrossDevice.Current.RequestNetworkIndicator();
             try
             {
                 var response = await _webService.FetchSecondHandStockCars(request);
@@ -346,6 +349,7 @@ namespace RaldaNix.MyDealer.Core
         public async Task<VehiclePage> FetchAllStockCars(int offset, List<FilterParam> filters = null)
         {
             var request = new SecondHandStockRequest(Constants.AppName, offset, 18, FilterType.Stock, filters);
+            CrossDevice.Current.RequestNetworkIndicator();
             try
             {
                 var response = await _webService.FetchSecondHandStockCars(request);
@@ -364,6 +368,7 @@ namespace RaldaNix.MyDealer.Core
         public async Task<CarDetail> FetchSecondHandStockDetail(int id)
         {
             var request = new SecondHandStockDetailRequest(Constants.AppName, id);
+            CrossDevice.Current.RequestNetworkIndicator();
             try
             {
                 var cacheKey = $"{CacheKeySecondHandOrStockCarDetail}_{id}";

@@ -95,6 +95,7 @@ namespace RaldaNix.MyDealer.Core
             }
             catch (Exception)
             {
+                SetBusy(false);
             }
         }
 

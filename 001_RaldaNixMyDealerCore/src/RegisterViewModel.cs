@@ -93,7 +93,9 @@ namespace RaldaNix.MyDealer.Core {
             }
 
             set {
-                SetProperty (ref _showPostalCode, value);
+                // UserInfo is read from this flag, so the first step hides as this step shows.
+                if (SetProperty (ref _showPostalCode, value))
+                    RaisePropertyChanged (nameof (UserInfo));
             }
         }
 

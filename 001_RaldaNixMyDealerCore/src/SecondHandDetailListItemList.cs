@@ -45,6 +45,9 @@ namespace RaldaNix.MyDealer.Core
 
         void MakeView()
         {
+            // A new collection is laid out in a fresh grid, in one-column mode until a value shows.
+            _parentGrid = new Grid { BackgroundColor = Color.Transparent };
+            _twoColumns = false;
             // Any non-empty value switches the whole list to two-column mode, so titles and values
             // are laid out consistently.
             foreach (var item in ItemSource)
@@ -55,9 +58,9 @@ namespace RaldaNix.MyDealer.Core
                 }
             }
 
-            // Only tablets get a second column; phones stack the value under the title in one
-            // column.
-            if (_twoColumns && Device.Idiom == TargetIdiom.Tablet)
+            // Every idiom but phone gets a second column, as CreateView gives it the tablet layout;
+            // phones stack the value under the title in one column.
+            if (_twoColumns && Device.Idiom != TargetIdiom.Phone)
             {
                 _parentGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) });
             }

@@ -194,6 +194,9 @@ namespace RaldaNix.MyDealer.Core
 
         private void Dispose()
         {
+            // Before the first size allocation nothing is built yet.
+            if (_parentGrid == null)
+                return;
             foreach (Grid g in _uiItems)
                 foreach (var v in g.Children)
                 {

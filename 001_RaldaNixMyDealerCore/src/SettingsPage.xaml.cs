@@ -30,7 +30,7 @@ namespace RaldaNix.MyDealer.Core
 			_passwordView = new PasswordTab();
 
 			// Every button in this list is reset to the inactive colour before each selection.
-			buttons = new List<Button> {LanguageTab, PasswordTab, LogInButton};
+			buttons = new List<Button> {DealerTab, LanguageTab, PasswordTab, LogInButton};
 
 			// The language tab is the one open on first display.
 			Select(TabType.Language);

@@ -201,7 +201,7 @@ namespace RaldaNix.MyDealer.Core
 			Dealers = _originalDealers;
 			// Server-side selections are copied onto the freshly loaded dealers by Id; ids not in
 			// the list are ignored.
-			foreach (Dealer sd in _modelFacade.SelectedUserDealers?.ToList())
+			foreach (Dealer sd in _modelFacade.SelectedUserDealers ?? new List<Dealer>())
 			{
 				var dealer = Dealers.FirstOrDefault(d => d.Id == sd.Id);
 				if (dealer != null)
@@ -218,7 +218,7 @@ namespace RaldaNix.MyDealer.Core
 			Languages = languages?.ToList();
 			// Languages are matched on their first two characters, so "de-CH" matches a stored
 			// "de-DE"; an Id shorter than two characters throws here.
-			SelectedLanguage = Languages.FirstOrDefault(l => l.Id.Substring(0, 2) == Helpers.Settings.Language.Substring(0, 2));
+			SelectedLanguage = Languages?.FirstOrDefault(l => l.Id.Substring(0, 2) == Helpers.Settings.Language.Substring(0, 2));
 
 			SetBusy(false);
 		}

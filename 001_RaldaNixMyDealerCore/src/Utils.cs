@@ -15,9 +15,11 @@ namespace RaldaNix.MyDealer.Core
         public static void DelayedSearch(Action filterList)
         {
             _delayedTextChangedTimer?.Cancel();
-            _delayedTextChangedTimer = new Timer(s =>
+            // The callback cancels its own timer, not whichever one the field holds by then.
+            Timer timer = null;
+            _delayedTextChangedTimer = timer = new Timer(s =>
             {
-                _delayedTextChangedTimer.Cancel();
+                timer.Cancel();
                 filterList();
             },
                                     null,
@@ -31,10 +33,10 @@ namespace RaldaNix.MyDealer.Core
 		public static string TrimForUri(string input)
         {
             var splitted = input.Split(new[] { '?' });
-			var output = string.Empty;
+			string output = null;
             foreach (var i in splitted)
             {
-                output = string.IsNullOrEmpty(output) ? i.Trim(new[] { ' ' }) : $"{output}?{i.Trim(new[] { ' ' })}";
+                output = output == null ? i.Trim(new[] { ' ' }) : $"{output}?{i.Trim(new[] { ' ' })}";
             }
             return output;
 		}

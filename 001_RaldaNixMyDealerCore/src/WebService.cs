@@ -168,8 +168,8 @@ namespace RaldaNix.MyDealer.Core
 
         #region NotificationAndDevices
         /// <summary>
-        /// Goes to an absolute URL outside BaseUrl and does not call SetupClient, so it uses
-        /// whatever default headers the shared client currently holds.
+        /// Goes to an absolute URL outside BaseUrl and does not call SetupClient, so it is sent
+        /// without an Authorization header.
         /// </summary>
         async public Task<bool> UpdateDeviceInPushService(string deviceToken, string registrationId)
         {
@@ -322,7 +322,7 @@ namespace RaldaNix.MyDealer.Core
             codeData.AppId = "YOUR_APP_ID";
             var request = CreateRequest(path, HttpMethod.Post, codeData);
 
-            return await FetchData(request);
+            return await FetchData(request, cancellationToken);
         }
 
         async public Task<BaseResponse> ValidatePasswordReset(PasswordValidationReset passwordData, CancellationToken cancellationToken = default(CancellationToken))
@@ -350,7 +350,7 @@ namespace RaldaNix.MyDealer.Core
 
                 // This branch returns through FetchData, so on success it carries no
                 // SuccessMessage, unlike the by-id branch below, which returns the response body.
-                return await FetchData(request);
+                return await FetchData(request, cancellationToken);
             }
             else
             {
@@ -398,10 +398,11 @@ namespace RaldaNix.MyDealer.Core
         async public Task<BaseResponse> ChangePassword(ChangePasswordCredentials passwordChangeRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
             // Needs a valid token, so any due refresh happens before the request is sent.
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
 
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.ChangePasswordPath);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, passwordChangeRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -418,9 +419,10 @@ namespace RaldaNix.MyDealer.Core
         /// </summary>
         async public Task<ServerResponse<List<Dealer>>> FetchDealers(BaseRequest dealersRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.DealersPath);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, dealersRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -437,9 +439,10 @@ namespace RaldaNix.MyDealer.Core
 
         async public Task<ServerResponse<List<MenuItem>>> FetchMenuItems(BaseRequest menuRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.MenuPathV2);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, menuRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -456,9 +459,10 @@ namespace RaldaNix.MyDealer.Core
 
         async public Task<ServerResponse<List<Vehicle>>> FetchVehicles(BaseRequest vehiclesRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.VehicleList);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, vehiclesRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -475,9 +479,10 @@ namespace RaldaNix.MyDealer.Core
 
         async public Task<ServerResponse<Vehicle>> FetchVehicleDetail(VehicleHistoryItemRequest vehicleRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.VehicleDetail);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, vehicleRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -498,9 +503,10 @@ namespace RaldaNix.MyDealer.Core
         async public Task<ServerResponse<List<VehicleHistoryItem>>> FetchVehicleHistory(VehicleHistoryItemRequest vehicleHistoryItemRequest,
                                                                                         CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.VehicleHistoryList);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, vehicleHistoryItemRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -517,9 +523,10 @@ namespace RaldaNix.MyDealer.Core
 
         async public Task<ServerResponse<List<DashboardItem>>> FetchDashboardData(BaseRequest dashboardRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.DashboardPath);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, dashboardRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -536,9 +543,10 @@ namespace RaldaNix.MyDealer.Core
 
         async public Task<ServerResponse<List<EventItem>>> FetchEventItems(NewsItemsRequest eventsItemRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.EventsItemsPath);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, eventsItemRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -555,9 +563,10 @@ namespace RaldaNix.MyDealer.Core
 
         async public Task<ServerResponse<List<NewsItem>>> FetchNewsItems(NewsItemsRequest newsItemRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.NewsItemsPath);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, newsItemRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -574,13 +583,14 @@ namespace RaldaNix.MyDealer.Core
 
         async public Task<ServerResponse<EventDetailItem>> FetchEventsDetail(NewsDetailRequest newsDetailRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             // The detail id is sent as a final path segment with GET, e.g.
             // BaseUrl/EventsItemDetailPath/42, rather than in a request body.
             string path = String.Format("{0}/{1}/{2}", UrlEndPoints.BaseUrl, UrlEndPoints.EventsItemDetailPath, 
                                         newsDetailRequest.DetailId);
 
             var request = CreateRequest(path, HttpMethod.Get);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -597,11 +607,12 @@ namespace RaldaNix.MyDealer.Core
 
         async public Task<ServerResponse<NewsDetailItem>> FetchNewsDetail(NewsDetailRequest newsDetailRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}/{2}", UrlEndPoints.BaseUrl, UrlEndPoints.NewsItemDetailPath,
                                         newsDetailRequest.DetailId);
 
             var request = CreateRequest(path, HttpMethod.Get);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -618,12 +629,13 @@ namespace RaldaNix.MyDealer.Core
 
         async public Task<ServerResponse<UserDetail>> FetchUserDetails(BaseRequest userDetailRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.UserDetailPath);
 
             // Sent as a POST with no body; the user is identified by the Authorization header
             // alone.
             var request = CreateRequest(path, HttpMethod.Post);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -640,9 +652,10 @@ namespace RaldaNix.MyDealer.Core
 
         async public Task<BaseResponse> PostUserData(UserUpdateRequest userUpdateRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.SaveUserDetailPath);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, userUpdateRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -658,9 +671,10 @@ namespace RaldaNix.MyDealer.Core
 
         async public Task<ServerResponse<List<Filter>>> FetchFilters(BaseRequest filterRequest, CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.FilterPath);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, filterRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -678,9 +692,10 @@ namespace RaldaNix.MyDealer.Core
         async public Task<ServerResponse<VehiclePage>> FetchSecondHandStockCars(SecondHandStockRequest secondHandOrStockRequest,
                                                                                 CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.SecondHandOrStockPath);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, secondHandOrStockRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -698,9 +713,10 @@ namespace RaldaNix.MyDealer.Core
         async public Task<ServerResponse<CarDetail>> FetchDetailSecondHandStockCar(SecondHandStockDetailRequest detailRequest,
                                                                                     CancellationToken cancellationToken = default(CancellationToken))
         {
-            await SetupClient(enableOAuth: true);
+            var authorization = await SetupClient(enableOAuth: true);
             string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.SecondHandOrStockDetailPath);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, detailRequest);
+            request.Headers.Authorization = authorization;
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
@@ -739,9 +755,10 @@ namespace RaldaNix.MyDealer.Core
         {
             // Sets the bearer header before calling a caller-given URL. An absolute URL ignores
             // BaseAddress. Any failure status returns an empty string.
-            await SetupClient(true);
+            var authorization = await SetupClient(true);
 
             var request = CreateRequest(externalUrl, HttpMethod.Get);
+            request.Headers.Authorization = authorization;
             var response = await Client.SendAsync(request, HttpCompletionOption.ResponseContentRead).ConfigureAwait(false);
 
             if (response.IsSuccessStatusCode)
@@ -754,7 +771,12 @@ namespace RaldaNix.MyDealer.Core
 
         #region Helpers and Setup
 
-        async Task SetupClient(bool enableOAuth = false)
+        /// <summary>
+        /// Returns the Authorization header for the caller's own request (null without OAuth); the
+        /// shared client carries no default headers, so concurrent calls and the push host never
+        /// see another call's token.
+        /// </summary>
+        async Task<AuthenticationHeaderValue> SetupClient(bool enableOAuth = false)
         {
             // The address and timeout can only be set before the client's first request.
             if (_client == null)
@@ -763,20 +785,15 @@ namespace RaldaNix.MyDealer.Core
                 // 0 hours, 1 minute, 30 seconds, i.e. a 90 second timeout for every request.
                 Client.Timeout = new TimeSpan(0, 1, 30);
             }
-            // Headers are cleared on every setup, so a call made without OAuth does not carry an
-            // Authorization header left over from an earlier call on the shared client.
-            Client.DefaultRequestHeaders.Clear();
             
 
             if (enableOAuth)
             {
-                // The refresh must run before the header is set: ExchangeRefreshToken calls
-                // SetupClient without OAuth, which clears the default headers again, so a header
-                // set earlier would be lost.
+                // The refresh must run before the header is made, so it carries the new token.
                 await RefreshTokenIfNecessary();
-                Client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(_oauthSession.TokenType, _oauthSession.AccessToken);
+                return new AuthenticationHeaderValue(_oauthSession.TokenType, _oauthSession.AccessToken);
             }
-            
+            return null;
         }
 
         /// <summary>
@@ -819,7 +836,7 @@ namespace RaldaNix.MyDealer.Core
         {
             var message = new HttpRequestMessage() { RequestUri = new Uri(url), Method = httpMethod };
             var contentCollection = CreateFormUrlEncodedContent(content);
-            message.Content = new FormUrlEncodedContent(contentCollection);
+            message.Content = new FormUrlEncodedContent(contentCollection ?? new List<KeyValuePair<string, string>>());
             return message;
         }
 
@@ -899,7 +916,7 @@ namespace RaldaNix.MyDealer.Core
             else
             {
                 // When the exchange fails the session is left unchanged and the caller-supplied
-                // callback is raised. SetupClient still goes on to set the header from that
+                // callback is raised. SetupClient still goes on to make the header from that
                 // unchanged session.
                 RefreshTokenExpired?.Invoke();
             }

@@ -62,6 +62,9 @@ namespace MyDealer.Server
         /// <summary>Push registrations: id to device token.</summary>
         public ConcurrentDictionary<string, string> PushRegistrations { get; } = new ConcurrentDictionary<string, string>();
 
+        /// <summary>The Authorization header of the last push registration, if it carried one.</summary>
+        public string PushAuthorization { get; set; }
+
         public Backend(string seedFile)
         {
             Data = JsonSerializer.Deserialize<Seed>(File.ReadAllText(seedFile), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });

@@ -299,6 +299,7 @@ namespace MyDealer.Server
             // The push hub.
             app.MapPost("/api/v3/push/register", async (HttpRequest request) =>
             {
+                backend.PushAuthorization = request.Headers.Authorization;
                 var id = Backend.NewToken();
                 backend.PushRegistrations[id] = (await Form(request))["devicetoken"];
                 return Quoted(id);

@@ -83,7 +83,7 @@ namespace RaldaNix.MyDealer.Core.Helpers
                             else
                             {
                                 logger.Log("CROSSPUSHNOTIFICATION SERVICE: going to events overview...");
-                                ShowViewModel<EventsViewModel>(new { titleId = "1" }, PresentationHints.BundlePresentedOnDetail()); 
+                                ShowViewModel<EventsViewModel>(new { titleId = "2" }, PresentationHints.BundlePresentedOnDetail()); 
                             }
                         }
                         else
@@ -96,7 +96,7 @@ namespace RaldaNix.MyDealer.Core.Helpers
                     {
                         logger.Log("CROSSPUSHNOTIFICATION SERVICE: Category ID is not null!");
 
-                        if (Push.Category.ToUpper().Equals("NEWS"))
+                        if (Push.Category?.ToUpper().Equals("NEWS") == true)
                         {
                             logger.Log("CROSSPUSHNOTIFICATION SERVICE: going to news detail...");
                             ShowViewModel<NewsDetailViewModel>(new { titleId = "1", articleId = Push.CategoryId });
@@ -104,7 +104,7 @@ namespace RaldaNix.MyDealer.Core.Helpers
                         else
                         {
                             logger.Log("CROSSPUSHNOTIFICATION SERVICE: going to events detail...");
-                            ShowViewModel<EventsDetailViewModel>(new { titleId = "1", articleId = Push.CategoryId });
+                            ShowViewModel<EventsDetailViewModel>(new { titleId = "2", articleId = Push.CategoryId });
                         }
                     }
                 }
