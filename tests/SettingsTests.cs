@@ -30,8 +30,7 @@ namespace RaldaNix.MyDealer.Tests
             Assert.Contains(Translations.DealerUpdateSuccess, screen.TapOn(Translations.SaveDealers));
             Assert.Equal(new[] { 4 }, TestServer.Backend.FindUser(TestServer.Username).Dealers);
 
-            screen.TapOn("[menu]");
-            screen.Do("pick 1 " + screen.Top<MainMenuViewModel>().MenuItems.FindIndex(m => m.Name == "Instellingen"));
+            screen.OpenFromMenu("Instellingen");
             Assert.Equal(new[] { 4 }, screen.Top<SettingsViewModel>().Dealers.Where(d => d.Selected).Select(d => d.Id));
         }
 
@@ -93,8 +92,7 @@ namespace RaldaNix.MyDealer.Tests
             // continues on.
             TestServer.Backend.ExpireAccessTokens();
             Settings.TokenExpireTime = System.DateTime.Now.AddMinutes(-1).Ticks;
-            screen.Do("tap 1");
-            screen.Do($"pick 1 {screen.Top<MainMenuViewModel>().MenuItems.FindIndex(m => m.Name == "Afspraak maken")}");
+            screen.OpenFromMenu("Afspraak maken");
 
             var web = screen.Top<ExternalWebViewViewModel>();
             Assert.Equal("Afspraak maken", web.PageTitle);

@@ -122,14 +122,17 @@ namespace RaldaNix.MyDealer.Tests
         }
 
         /// <summary>
+        /// Launches signed in and opens a screen from the side menu, by its menu item's name.
+        /// </summary>
+        public static Screen OpenFromMenu(string item, params int[] dealers) => Launch(signedIn: true, null, dealers).OpenFromMenu(item);
+
+        /// <summary>
         /// Opens a screen from the side menu, by its menu item's name.
         /// </summary>
-        public static Screen OpenFromMenu(string item, params int[] dealers)
+        public static Screen OpenFromMenu(this Screen screen, string item)
         {
-            var screen = Launch(signedIn: true, null, dealers);
-            screen.Do("tap 1");
-            var menu = screen.Top<MainMenuViewModel>();
-            screen.Do($"pick 1 {menu.MenuItems.FindIndex(m => m.Name == item)}");
+            screen.TapOn("[menu]");
+            screen.Do($"pick 1 {screen.Top<MainMenuViewModel>().MenuItems.FindIndex(m => m.Name == item)}");
             return screen;
         }
 

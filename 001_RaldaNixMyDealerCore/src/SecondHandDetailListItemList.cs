@@ -45,8 +45,10 @@ namespace RaldaNix.MyDealer.Core
 
         void MakeView()
         {
-            // A new collection is laid out in a fresh grid, in one-column mode until a value shows.
-            _parentGrid = new Grid { BackgroundColor = Color.Transparent };
+            // A new collection is laid out anew, in one-column mode until a value shows.
+            _parentGrid.Children.Clear();
+            _parentGrid.ColumnDefinitions.Clear();
+            _parentGrid.RowDefinitions.Clear();
             _twoColumns = false;
             // Any non-empty value switches the whole list to two-column mode, so titles and values
             // are laid out consistently.

@@ -39,8 +39,8 @@ namespace RaldaNix.MyDealer.Core
         }
 
         /// <summary>
-        /// A single HttpClient is shared by every call in this class; per-call settings are applied
-        /// to it in SetupClient.
+        /// A single HttpClient is shared by every call in this class; SetupClient sets it up once,
+        /// and each call's Authorization header goes on its own request.
         /// </summary>
         private HttpClient Client
         {
