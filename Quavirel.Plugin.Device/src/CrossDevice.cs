@@ -9,13 +9,13 @@ namespace Quavirel.Plugin.Device
 		/// PublicationOnly lets racing threads each build a device, but only the first result is
 		/// stored and returned to every caller.
 		/// </summary>
-		static Lazy<IDevice> TTS = new Lazy<IDevice>(() => CreateDevice(), System.Threading.LazyThreadSafetyMode.PublicationOnly);
+		static Lazy<IDevice> Implementation = new Lazy<IDevice>(() => CreateDevice(), System.Threading.LazyThreadSafetyMode.PublicationOnly);
 
 		public static IDevice Current
 		{
 			get
 			{
-				var ret = TTS.Value;
+				var ret = Implementation.Value;
 				// A null device means no platform implementation exists, so callers get a clear
 				// exception instead of a null.
 				if (ret == null)

@@ -328,7 +328,7 @@ namespace RaldaNix.MyDealer.Core
         {  
             IsRefreshing = true;
 
-            var vehiclePageForType = new VehiclePage();
+            VehiclePage vehiclePageForType;
 
             // Refresh reloads from offset 0 and replaces the list, discarding any pages loaded
             // with load more.
@@ -354,10 +354,10 @@ namespace RaldaNix.MyDealer.Core
         {
             // The button is hidden at once, so it cannot start a second load while one is pending.
             HideShowMoreButton = ShowLoadMoreActivityIndicator = true;
-            VehiclePage page = new VehiclePage();
+            VehiclePage page;
             // Offset is the count of items already shown, at 18 per page: after page 2 the next
             // request starts at 36.
-            var pageToShow = _currentShownPage * 18;
+            var pageToShow = _currentShownPage * Constants.NumberOfSecondHandOrStockCars;
 
             if (_activeFilterList.Count == 0)
             {

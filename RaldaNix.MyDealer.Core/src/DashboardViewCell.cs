@@ -97,7 +97,7 @@ namespace RaldaNix.MyDealer.Core
                 Padding = new Thickness(5),
                 HorizontalOptions = LayoutOptions.StartAndExpand
             };
-            var _abrandLabel = new CustomFontLabel
+            var _moduleNameLabel = new CustomFontLabel
             {
                 Text = Item.ModuleName,
                 TextColor = Colors.ButtonBackground,
@@ -124,7 +124,7 @@ namespace RaldaNix.MyDealer.Core
                 Margin = new Thickness(5,0, 5, 5)
             };
 
-            itemStack.Children.Add(_abrandLabel);
+            itemStack.Children.Add(_moduleNameLabel);
             itemStack.Children.Add(_title);
             itemStack.Children.Add(_subtitle);
 

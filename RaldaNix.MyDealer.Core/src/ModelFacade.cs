@@ -165,13 +165,13 @@ namespace RaldaNix.MyDealer.Core
             CrossDevice.Current.RequestNetworkIndicator();
             try
             {
-                var subscribedPostsResponse = await GetAndFetchLatest(eventsCacheKey,
+                var eventsResponse = await GetAndFetchLatest(eventsCacheKey,
                     () =>
                     {
                         return _webService.FetchEventItems(request, CancellationToken.None);
                     }, forceFetch: forced);
-                return subscribedPostsResponse != null && subscribedPostsResponse.Success
-                    ? subscribedPostsResponse.Response
+                return eventsResponse != null && eventsResponse.Success
+                    ? eventsResponse.Response
                     : new List<EventItem>();
             }
             catch (Exception ex)
@@ -197,8 +197,8 @@ namespace RaldaNix.MyDealer.Core
             try
             {
                 //Get and fetch cause will check if there is a cache, otherwise will execute the wbservice. If not it will update the cache if there is internet conection. 
-                var lastBlog = await GetAndFetchLatest( magazineCacheKey, () => { return _webService.FetchNewsItems(request, CancellationToken.None); }, forceFetch: forced);
-                return lastBlog != null && lastBlog.Success ? lastBlog.Response : new List<NewsItem>();
+                var newsResponse = await GetAndFetchLatest( magazineCacheKey, () => { return _webService.FetchNewsItems(request, CancellationToken.None); }, forceFetch: forced);
+                return newsResponse != null && newsResponse.Success ? newsResponse.Response : new List<NewsItem>();
             }
             catch (Exception ex)
             {
@@ -217,8 +217,8 @@ namespace RaldaNix.MyDealer.Core
             CrossDevice.Current.RequestNetworkIndicator();
             try
             {
-                var blogDetailResponse = await _webService.FetchEventsDetail(request, CancellationToken.None);
-                return blogDetailResponse.Success ? blogDetailResponse.Response : null;
+                var detailResponse = await _webService.FetchEventsDetail(request, CancellationToken.None);
+                return detailResponse.Success ? detailResponse.Response : null;
             }
             catch (Exception ex)
             {
@@ -236,8 +236,8 @@ namespace RaldaNix.MyDealer.Core
             CrossDevice.Current.RequestNetworkIndicator();
             try
             {
-                var blogDetailResponse = await _webService.FetchNewsDetail(request, CancellationToken.None);
-                return blogDetailResponse.Success ? blogDetailResponse.Response : null;
+                var detailResponse = await _webService.FetchNewsDetail(request, CancellationToken.None);
+                return detailResponse.Success ? detailResponse.Response : null;
             }
             catch (Exception ex)
             {
@@ -329,7 +329,7 @@ namespace RaldaNix.MyDealer.Core
         public async Task<VehiclePage> FetchAllSecondHandCars(int offset, List<FilterParam> filters = null)
         {
             // Pages hold 18 cars, and offset is passed through unchanged.
-            var request = new SecondHandStockRequest(Constants.AppName, offset, 18, FilterType.SecondHand, filters);
+            var request = new SecondHandStockRequest(Constants.AppName, offset, Constants.NumberOfSecondHandOrStockCars, FilterType.SecondHand, filters);
             CrossDevice.Current.RequestNetworkIndicator();
             try
             {
@@ -348,7 +348,7 @@ namespace RaldaNix.MyDealer.Core
 
         public async Task<VehiclePage> FetchAllStockCars(int offset, List<FilterParam> filters = null)
         {
-            var request = new SecondHandStockRequest(Constants.AppName, offset, 18, FilterType.Stock, filters);
+            var request = new SecondHandStockRequest(Constants.AppName, offset, Constants.NumberOfSecondHandOrStockCars, FilterType.Stock, filters);
             CrossDevice.Current.RequestNetworkIndicator();
             try
             {
@@ -610,7 +610,7 @@ namespace RaldaNix.MyDealer.Core
             // This subscription runs the sequence a second time, so a stale entry can be fetched
             // twice. The empty error handler keeps a fetch failure from being rethrown on this
             // subscription.
-            cachedItems.Subscribe(subscribedPosts => { response = subscribedPosts; }, ex => { });
+            cachedItems.Subscribe(latest => { response = latest; }, ex => { });
             // The first emitted item is returned, which is the cached copy when one exists, so a
             // stale value is shown while a newer one is written for the next call. Errors from
             // this await reach the caller's catch, which invalidates the key.

@@ -130,18 +130,18 @@ namespace RaldaNix.MyDealer.Core
             stackLayout.Children.Add(titleFontLabel);
             if (_twoColumns)
             {
-                foreach (var item2 in subtitle)
+                foreach (var subtitleLine in subtitle)
                 {
                     Label subtitleLabel = new Label
                     {
                         TextColor = Color.Black,
-                        Text = item2,
+                        Text = subtitleLine,
                         FontSize = 14,
                         Margin = new Thickness(20, 0, 0, 0)
                     };
                     // Only lines that pass e-mail validation get the blue colour and a tap
                     // handler.
-                    if (InputValidator.ValidateEmail(item2))
+                    if (InputValidator.ValidateEmail(subtitleLine))
                     {
                         subtitleLabel.TextColor = Color.Blue;
                         var tapGestureRecognizer = new TapGestureRecognizer();
@@ -181,13 +181,13 @@ namespace RaldaNix.MyDealer.Core
                     Spacing = 0,
                     HorizontalOptions = LayoutOptions.FillAndExpand
                 };
-                foreach (var item2 in subtitle)
+                foreach (var subtitleLine in subtitle)
                 {
-                    if (InputValidator.ValidateEmail(item2))
+                    if (InputValidator.ValidateEmail(subtitleLine))
                     {
                         CustomFontLabel subtitleLabel = new CustomFontLabel
                         {
-                            Text = item2,
+                            Text = subtitleLine,
                             TextColor = Color.Blue,
                             FontSize = 14
                         };
@@ -201,7 +201,7 @@ namespace RaldaNix.MyDealer.Core
                         CustomFontLabel subtitleLabel = new CustomFontLabel
                         {
                             TextColor = Color.Black,
-                            Text = item2,
+                            Text = subtitleLine,
                             FontSize = 14
                         };
                         stackLayout.Children.Add(subtitleLabel);

@@ -145,7 +145,7 @@ namespace RaldaNix.MyDealer.Core
         {
             await SetupClient();
 
-            var path = String.Format(String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.RequestToken));
+            var path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.RequestToken);
 			var request = CreateRequest(path, HttpMethod.Post, null);
 
             request.Content = new FormUrlEncodedContent(new[]
@@ -231,7 +231,7 @@ namespace RaldaNix.MyDealer.Core
         async public Task<ServerResponse<LicenseResponse>> CheckLicensePlate(LicenseCheck license, CancellationToken cancellationToken = default(CancellationToken))
         {
             await SetupClient();
-            string path = String.Format(String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.RegisterdLicense));
+            string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.RegisterdLicense);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, license);
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
@@ -266,7 +266,7 @@ namespace RaldaNix.MyDealer.Core
                 regUserInfo.Locale = lang ?? languages.Response.FirstOrDefault().Id;
             }
             
-            string path = String.Format(String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.RegisterNewUser));
+            string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.RegisterNewUser);
             var request = CreateRequest(path, HttpMethod.Post, regUserInfo);
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
@@ -293,7 +293,7 @@ namespace RaldaNix.MyDealer.Core
         async public Task<ServerResponse<GuestUser>> RegisterGuestUser(GuestRequest regGuestInfo, CancellationToken cancellationToken = default(CancellationToken))
         {
             await SetupClient();
-            string path = String.Format(String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.DemoUser));
+            string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.DemoUser);
             var request = CreateFormUrlEncodedRequest(path, HttpMethod.Post, regGuestInfo);
 
             var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
@@ -316,7 +316,7 @@ namespace RaldaNix.MyDealer.Core
         async public Task<BaseResponse> ValidateCode(CodeValidationCheck codeData, CancellationToken cancellationToken = default(CancellationToken))
         {
             await SetupClient();
-            string path = String.Format(String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.ValidateCode));
+            string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.ValidateCode);
 
             // The app id is always overwritten here, whatever the caller set.
             codeData.AppId = "YOUR_APP_ID";
@@ -328,7 +328,7 @@ namespace RaldaNix.MyDealer.Core
         async public Task<BaseResponse> ValidatePasswordReset(PasswordValidationReset passwordData, CancellationToken cancellationToken = default(CancellationToken))
         {
             await SetupClient();
-            string path = String.Format(String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.ValidatePasswordReset));
+            string path = String.Format("{0}/{1}", UrlEndPoints.BaseUrl, UrlEndPoints.ValidatePasswordReset);
 
             passwordData.AppId = "YOUR_APP_ID";
             HttpRequestMessage request;
@@ -488,10 +488,10 @@ namespace RaldaNix.MyDealer.Core
 
             if (response.IsSuccessStatusCode)
             {
-                var temp = JsonConvert.DeserializeObject<Vehicle>(response.Content.ReadAsStringAsync().Result);
+                var fetchedVehicle = JsonConvert.DeserializeObject<Vehicle>(response.Content.ReadAsStringAsync().Result);
                 // The vehicle is rebuilt with the VIN taken from the request, not from the
                 // response, while the other fields come from the server.
-                var data = new Vehicle(vehicleRequest.Vin, temp.Title, temp.Make, temp.Image, temp.Selected, temp.Pk);
+                var data = new Vehicle(vehicleRequest.Vin, fetchedVehicle.Title, fetchedVehicle.Make, fetchedVehicle.Image, fetchedVehicle.Selected, fetchedVehicle.Pk);
                 return new ServerResponse<Vehicle>(true, data);
             }
             else
